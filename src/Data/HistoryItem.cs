@@ -1,7 +1,6 @@
 using System;
 using PEXShared;
 using PEXShared.Data;
-using PEXShared.Data.WinApi;
 
 namespace Money.Data
 {

@@ -12,7 +12,6 @@ using PEXShared.Interfaces;
 using PEXShared.Miscellaneous;
 using PEXShared.Server;
 using PEXShared.Server.Supercall;
-using PEXShared.Server.Uclick;
 using PEXShared.util.logging;
 using Money.Data;
 using Money.Handler_Support;

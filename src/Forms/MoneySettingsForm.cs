@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using PEXShared.Data;
 using PEXShared.Miscellaneous;
-using PEXShared.Structures;
 using PEXShared.Handler_Support;
 
 using Money.Data;

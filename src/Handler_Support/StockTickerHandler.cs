@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using PEXShared.Interfaces;
 using PEXShared.Data;
 using PEXShared.Miscellaneous;
-using PEXShared.Miscellaneous.Utilities;
 
 
 using PEXShared;

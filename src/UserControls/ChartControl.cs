@@ -2,9 +2,7 @@ using System.Windows.Forms;
 using PEXShared;
 using PEXShared.Data;
 using PEXShared.Miscellaneous;
-using PEXShared.UserControls;
 using Money.Data;
-using Money.UserControls.ChartSharp;
 
 namespace Money.UserControls
 {

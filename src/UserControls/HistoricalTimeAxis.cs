@@ -1,5 +1,4 @@
 namespace Money.UserControls {
-    using Money.forms;
     using PEXShared.Handler_Support;
     using PEXShared.Miscellaneous;
     using System;

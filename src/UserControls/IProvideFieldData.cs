@@ -1,8 +1,6 @@
 using System.Windows.Forms;
 using PEXShared.Miscellaneous;
 using PEXShared.Data;
-using Money.Helpers;
-using PEXShared.UserControls.DataGridView;
 
 namespace Money.UserControls
 {

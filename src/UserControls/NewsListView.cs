@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using PEXShared.Interfaces;
-using PEXShared.UserControls;
 using PEXShared.util.logging;
 
 namespace Money.UserControls

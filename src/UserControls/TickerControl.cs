@@ -3,7 +3,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using PEXShared.Miscellaneous.DynamicThreads;
 using PEXShared.Miscellaneous;
 using PEXShared.Data;
 using PEXShared.Interfaces;

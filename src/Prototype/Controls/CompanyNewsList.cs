@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using PEXShared.Prototype.Controls;
 using PEXShared.util.logging;
 
 namespace Money.Prototype.Controls

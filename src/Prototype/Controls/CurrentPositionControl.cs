@@ -8,7 +8,6 @@ using PEXShared.Controls;
 using PEXShared.Interfaces;
 using PEXShared.Miscellaneous;
 using PEXShared.util.logging;
-using PEXShared.Server.WMHttp;
 
 using Money.Data;
 

@@ -10,7 +10,6 @@ using PEXShared.Controls;
 using PEXShared.Interfaces;
 using PEXShared.Miscellaneous;
 using PEXShared.util.logging;
-using PEXShared.Server.WMHttp;
 
 namespace Money.Prototype.Controls
 {
