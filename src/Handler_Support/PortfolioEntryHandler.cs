@@ -283,9 +283,9 @@ namespace Money.Handler_Support {
 
         private SolidBrush GetPhaseBrush(StockChange dir) {
             switch( dir ) {
-                case StockChange.Up:
+                case StockChange.Advancing:
                     return phaseUp;
-                case StockChange.Dn:
+                case StockChange.Declining:
                     return phaseDn;
                 default:
                     return null;

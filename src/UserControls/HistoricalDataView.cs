@@ -497,11 +497,11 @@ namespace Money.UserControls
 						// body starts at close. On Down it starts at open.
 						switch( bar.Direction )
 						{
-							case StockChange.Up:
+							case StockChange.Advancing:
 								y1 = close;
 								candle = Constants.GreenBrush;
 								break;
-							case StockChange.Down:
+							case StockChange.Declining:
 								y1 = open;
 								candle = Constants.RedBrush;
 								break;

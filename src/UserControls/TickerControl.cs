@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using PEXShared.Miscellaneous;
+using PowerState = PEXShared.Miscellaneous.PowerState;
 using PEXShared.Data;
 using PEXShared.Interfaces;
 

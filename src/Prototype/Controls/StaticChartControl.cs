@@ -81,8 +81,8 @@ namespace Money.Prototype.Controls
 			String dir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().ManifestModule.FullyQualifiedName);
 			// Adds a trailing separator so the folder name is not glued onto the directory name.
 			if (!dir.EndsWith("\\"))
-				dir += "\\";
-			dir += "Images\\";
+				dir += "/";
+			dir += "Images/";
 
 			dir += "BAC-chart.png";
 
