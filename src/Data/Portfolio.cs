@@ -428,8 +428,8 @@ namespace Money.Data
 			{
 				// Delay 0 runs the first update at once. Later runs are queued by UpdateNow
 				// itself.
-				nStreamingID = TaskManager.AddTask(new TaskManager.TaskCallback(UpdateNow), 0, true, "Portfolio.UpdateNow");
 				bStreaming = true;
+				nStreamingID = TaskManager.AddTask(new TaskManager.TaskCallback(UpdateNow), 0, true, "Portfolio.UpdateNow");
 			}
 		}
 

@@ -1933,6 +1933,7 @@ namespace Money.Forms
                     this.SetViewType( this.ViewType );
                 }
 
+                IndiciesBanner.RefreshImage();
                 this.UpdateAdBanner( AdsBanner.Visible );
                 Utility.AddMenuHack(this);
             }
