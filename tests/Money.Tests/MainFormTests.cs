@@ -274,5 +274,239 @@ namespace Money.Tests
 			Assert.Same(entries, form.ActiveControl);
 			form.Dispose();
 		}
-	}
+	
+		private static MainForm OpenStocks()
+		{
+			TestEnv.Fresh();
+			ChannelManagement.MarkPurchasedForTest("MONEY");
+			MainForm form = Open();
+			Choose(form, "EntryList", "STOCKS");
+			return form;
+		}
+
+		private static StockItem Stock(string symbol)
+		{
+			return MoneySettings.Instance.Items.Find(item => item.Symbol == symbol);
+		}
+
+		private static void TypeSymbols(MainForm form, string text)
+		{
+			((PEXShared.Controls.DataEntry.RenderedField) TestEnv.Get(TestEnv.Get(form, "AEStock"), "rfSymbol")).StrFieldValue = text;
+		}
+
+		[Fact]
+		public void PortfolioTrackingUpdatesStaleQuotesFirst()
+		{
+			MainForm form = OpenStocks();
+			Assert.Equal(MainForm.ViewTypes.STOCK_MAIN, form.ViewType);
+			Assert.True(Stock("IBM").HasData());
+			Assert.Equal(new[] { "Back", "Update", "New", "Hot" }, CommandTexts(form));
+			Command(form, "Back");
+			Assert.Equal(MainForm.ViewTypes.ENTRY, form.ViewType);
+			form.Dispose();
+		}
+
+		[Fact]
+		public void AddSymbolsChecksEmptyAndDuplicatesThenSavesSorted()
+		{
+			MainForm form = OpenStocks();
+			Command(form, "New");
+			TestEnv.Answer(DialogResult.OK, DialogResult.OK, DialogResult.OK);
+			TypeSymbols(form, " , ");
+			Command(form, "Save");
+			TypeSymbols(form, "ibm");
+			Command(form, "Save");
+			TypeSymbols(form, "ge, IBM,msft");
+			Command(form, "Save");
+			Assert.Equal(new[] { "Symbol cannot be empty.", "Symbol already selected", "Symbol already selected (IBM, MSFT)" }, TestEnv.Dialogs);
+			Assert.Equal(MainForm.ViewTypes.STOCK_ADDSYMBOL, form.ViewType);
+
+			TypeSymbols(form, "zz1");
+			Command(form, "&Add another");
+			Assert.Equal(MainForm.ViewTypes.STOCK_ADDSYMBOL, form.ViewType);
+			TypeSymbols(form, "ge,xom");
+			Command(form, "Save");
+			Assert.Equal(MainForm.ViewTypes.STOCK_MAIN, form.ViewType);
+			List<string> symbols = MoneySettings.Instance.Items.Select(item => item.Symbol).ToList();
+			Assert.Contains("XOM", symbols);
+			Assert.Equal(symbols.OrderBy(symbol => symbol, StringComparer.CurrentCulture), symbols);
+			Assert.True(symbols.IndexOf("GE") < symbols.IndexOf("ZZ1"));
+			form.Dispose();
+		}
+
+		[Fact]
+		public void EditAndDeleteWorkOnTheSelectedSymbolAlsoFromThePopup()
+		{
+			Configuration.IsPocketPC = true;
+			try
+			{
+				MainForm form = OpenStocks();
+				RenderedListControl list = (RenderedListControl) TestEnv.Get(form, "StockList");
+				StockItem ibm = Stock("IBM");
+				form.CurItem = ibm;
+				Menu(form, "menuItem_EditStock");
+				Assert.Equal(MainForm.ViewTypes.STOCK_EDITSYMBOL, form.ViewType);
+				TypeSymbols(form, "ge");
+				Menu(form, "menuItem_SaveAddEditStock");
+				Assert.Null(Stock("IBM"));
+				Assert.NotNull(Stock("GE"));
+
+				form.CurItem = Stock("GE");
+				TestEnv.Call(form, "StockList_ListItemTapNHold", list, new RenderedListEventArgs(Stock("GE"), 0, new System.Drawing.Point(10, 10)));
+				RenderedListControl popup = (RenderedListControl) TestEnv.Get(form, "rlMenu");
+				Assert.True(popup.Visible);
+				popup.MoveDown();
+				TestEnv.Answer(DialogResult.No, DialogResult.Yes);
+				popup.Action();
+				Assert.NotNull(Stock("GE"));
+				Menu(form, "menuItem_DeleteStock");
+				Assert.Equal("Are you sure you want to remove 'GE'?", TestEnv.Dialogs.Last());
+				Assert.Null(Stock("GE"));
+				Assert.False(popup.Visible);
+				form.Dispose();
+			}
+			finally
+			{
+				Configuration.IsPocketPC = false;
+			}
+		}
+
+		[Fact]
+		public void UpdateQuotesMarksUnknownSymbolInvalid()
+		{
+			MainForm form = OpenStocks();
+			MoneySettings.Instance.Items.Add(new StockItem("QQQQX"));
+			Command(form, "Update");
+			Assert.False(Stock("QQQQX").IsValidSymbol);
+			Assert.True(Stock("MSFT").IsValidSymbol);
+			Assert.Equal(MainForm.ViewTypes.STOCK_MAIN, form.ViewType);
+			form.Dispose();
+		}
+
+		[Fact]
+		public void DetailOpensWithDataAndOffersUpdateWithout()
+		{
+			MainForm form = OpenStocks();
+			Choose(form, "StockList", Stock("MSFT"));
+			Assert.Equal(MainForm.ViewTypes.STOCK_DETAIL, form.ViewType);
+			Command(form, "Back");
+			MoneySettings.Instance.Items.Remove(Stock("ORCL"));
+			MoneySettings.Instance.Items.Add(new StockItem("ORCL"));
+			TestEnv.Answer(DialogResult.Yes);
+			Choose(form, "StockList", Stock("ORCL"));
+			Assert.Single(TestEnv.Dialogs);
+			Assert.Equal(MainForm.ViewTypes.STOCK_DETAIL, form.ViewType);
+			Assert.True(Stock("ORCL").HasData());
+			Command(form, "Back");
+			Assert.Equal(MainForm.ViewTypes.STOCK_MAIN, form.ViewType);
+			form.Dispose();
+		}
+
+		[Fact]
+		public void CompanyNewsListsStoriesOrReturnsToDetail()
+		{
+			MainForm form = OpenStocks();
+			Choose(form, "StockList", Stock("IBM"));
+			Command(form, "News");
+			Assert.Equal(MainForm.ViewTypes.STORY_LIST, form.ViewType);
+			Assert.Equal("IBM", ((NewsItem) ((BaseListHandler) ((RenderedListControl) TestEnv.Get(form, "StoryList")).SupportRenderedListHandler).GetItem(0)).Category);
+			Command(form, "Back");
+			Command(form, "Back");
+			TestEnv.Answer(DialogResult.OK);
+			Choose(form, "StockList", Stock("DIS"));
+			Command(form, "News");
+			Assert.Equal("No recent news available for any news category.", TestEnv.Dialogs.Single());
+			Assert.Equal(MainForm.ViewTypes.STOCK_DETAIL, form.ViewType);
+			form.Dispose();
+		}
+
+		[Fact]
+		public void HotStocksOfferDownloadThenOpenFirstStory()
+		{
+			TestEnv.Fresh();
+			ChannelManagement.MarkPurchasedForTest("MONEY");
+			MoneySettings.Instance.AutoUpdatePortfolio = false;
+			MainForm form = Open();
+			Choose(form, "EntryList", "STOCKS");
+			TestEnv.Answer(DialogResult.Yes);
+			Command(form, "Hot");
+			Assert.Equal("Hot stocks not downloaded", TestEnv.Dialogs.Single());
+			Assert.Equal(MainForm.ViewTypes.STOCK_MAIN, form.ViewType);
+			Command(form, "Hot");
+			Assert.Equal(MainForm.ViewTypes.STORY_DETAIL, form.ViewType);
+			Assert.Same(FirstStory("HS"), ((StoryHandler) TestEnv.Get(form, "StoryHandler")).Story);
+			form.Dispose();
+		}
+
+		[Fact]
+		public void PurchaseFormAnswersUnpaid()
+		{
+			TestEnv.Fresh();
+			MainForm form = Open();
+			string status = null;
+			TestEnv.Answer(f =>
+			{
+				((Button) f.Controls.Find("btnBuy", true)[0]).PerformClick();
+				status = f.Controls.Find("lblStatus", true)[0].Text;
+				return DialogResult.Cancel;
+			});
+			Menu(form, "menuPurchase");
+			Assert.Contains("not purchased", status);
+			Assert.False(ChannelManagement.CanLaunch("MONEY"));
+			Assert.True(((MenuItem) TestEnv.Get(form, "menuPurchase")).Visible);
+			form.Dispose();
+		}
+
+		[Fact]
+		public void HandleUpdateChoosesRequestsPerScreen()
+		{
+			TestEnv.Fresh();
+			MainForm form = Open();
+			Func<MainForm.ViewTypes, string> requests = vt =>
+			{
+				TestEnv.Call(form, "HandleUpdate", vt);
+				if (form.ProxyControl == null)
+					return string.Empty;
+				string names = string.Join(",", ((PEXShared.Server.Supercall.SupercallProxyServer) form.ProxyControl.ProxyServer).Items.Select(item => item.GetType().Name.Replace("SupercallMoney", "")));
+				TestEnv.PumpUntil(() => form.ProxyControl == null);
+				return names;
+			};
+			Assert.Equal("Indicies,HotStocks,APNews,UClickNews", requests(MainForm.ViewTypes.ENTRY));
+			ChannelManagement.MarkPurchasedForTest("MONEY");
+			Assert.Equal("Stocks,Indicies,HotStocks,APNews,UClickNews", requests(MainForm.ViewTypes.ENTRY));
+			Assert.Equal("Stocks,Indicies,HotStocks", requests(MainForm.ViewTypes.STOCK_DETAIL));
+			Assert.Equal(string.Empty, requests(MainForm.ViewTypes.STORY_DETAIL));
+			form.ShowNewsCategory("BURNS");
+			Assert.Equal("APNews,UClickNews,HotStocks", requests(MainForm.ViewTypes.STORY_LIST));
+			form.Dispose();
+		}
+
+		[Fact]
+		public void FailedReplyRestoresTheScreenAndClosingWaitsForIt()
+		{
+			TestEnv.Fresh();
+			MainForm form = Open();
+			Command(form, "Update");
+			Choose(form, "EntryList", "MARKETS");
+			string feed = ExpressSettings.FeedAddress;
+			ExpressSettings.FeedAddress = "http://127.0.0.1:1/";
+			try
+			{
+				Command(form, "Update");
+			}
+			finally
+			{
+				ExpressSettings.FeedAddress = feed;
+			}
+			Assert.Equal(MainForm.ViewTypes.STORY_LIST, form.ViewType);
+			Assert.True(((RenderedListControl) TestEnv.Get(form, "StoryList")).Visible);
+			Command(form, "Back");
+			TestEnv.Call(form, "HandleUpdate", MainForm.ViewTypes.ENTRY);
+			form.Close();
+			Assert.False(form.IsDisposed);
+			TestEnv.PumpUntil(() => form.ProxyControl == null);
+			form.Close();
+			Assert.True(form.IsDisposed);
+		}
+}
 }
