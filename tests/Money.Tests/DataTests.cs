@@ -56,7 +56,7 @@ namespace Money.Tests
 			Assert.Equal(new[] { "IBM", "$$CASH" }, p.AllPositions.Select(x => x.Symbol));
 			Assert.Equal(new long[] { 3, 1, 2 }, p.AllTransactions.Select(t => t.TxnID));
 			Assert.Equal(6, p.FindPosition("IBM").Shares);
-			Assert.Equal(new long[] { 3 }, p.FindPosition("IBM").GetRelatedTransactions(1));
+			Assert.Equal(new long[] { 1 }, p.FindPosition("IBM").GetRelatedTransactions(3));
 			Assert.Equal(30, p.GetTransactionByID(3).Earnings, 6);
 			Assert.Equal(1430, p.AvailableCash, 6);
 			Assert.Equal(610, p.PricePaid, 6);

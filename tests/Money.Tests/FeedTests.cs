@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Money.Data;
 using PEXShared.Data;
+using PEXShared.Interfaces;
 using PEXShared.Server.Supercall;
 using Xunit;
 

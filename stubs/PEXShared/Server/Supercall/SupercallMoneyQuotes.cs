@@ -12,7 +12,7 @@ namespace PEXShared.Server.Supercall
 	/// <summary>
 	/// Quotes for a list of stocks. Request: p1 = comma separated symbols. Reply section (delimiter
 	/// "|"): start, symbols-N, then N times a "quote" token and a 15 token stock record. Each
-	/// quote replaces the list's stock of the same symbol.
+	/// quote replaces the list's stock of the same symbol; a good reply sets DateLastUpdated.
 	/// </summary>
 	public abstract class SupercallMoneyQuotes : ISupportSupercall
 	{
@@ -45,7 +45,7 @@ namespace PEXShared.Server.Supercall
 			}
 		}
 
-		public virtual bool ProcessResponse(Stream dataStream, ProxyServerBase psBase)
+		public bool ProcessResponse(Stream dataStream, ProxyServerBase psBase)
 		{
 			psBase.delimiter = this.Delimiter;
 			string token = psBase.ParseToken(dataStream);
@@ -77,6 +77,7 @@ namespace PEXShared.Server.Supercall
 					stocks[index] = stock;
 				}
 			}
+			MoneySettings.Instance.DateLastUpdated = DateTime.Now;
 			return true;
 		}
 	}

@@ -1,13 +1,11 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 
 using PEXShared.Data;
 
 namespace PEXShared.Server.Supercall
 {
 	/// <summary>
-	/// Quotes for the saved symbols (MoneySettings.Items); a good reply also sets DateLastUpdated.
+	/// Quotes for the saved symbols (MoneySettings.Items).
 	/// </summary>
 	public class SupercallMoneyStocks : SupercallMoneyQuotes
 	{
@@ -19,16 +17,6 @@ namespace PEXShared.Server.Supercall
 		public override string GetDesc()
 		{
 			return "Money Stocks";
-		}
-
-		public override bool ProcessResponse(Stream dataStream, ProxyServerBase psBase)
-		{
-			if (!base.ProcessResponse(dataStream, psBase))
-			{
-				return false;
-			}
-			MoneySettings.Instance.DateLastUpdated = DateTime.Now;
-			return true;
 		}
 	}
 }
