@@ -37,6 +37,7 @@ namespace Money.Handler_Support
 			width = g.MeasureString(text, font).ToSize().Width;
 			sf.LineAlignment = StringAlignment.Center;
 			sf.Alignment = StringAlignment.Near;
+			sf.FormatFlags = StringFormatFlags.NoWrap;
 		}
 
 		public int Width
