@@ -20,7 +20,7 @@ namespace Money.Tests
 		{
 			RenderedListControl list = new RenderedListControl();
 			list.Dock = DockStyle.Fill;
-			host.ClientSize = new Size(240, 200);
+			host.ClientSize = new Size(400, 200);
 			host.Controls.Add(list);
 			list.SupportRenderedListHandler = new StockListHandler(list);
 			list.ListItemSelected += (s, e) => selected.Add(e);
@@ -28,11 +28,11 @@ namespace Money.Tests
 			return list;
 		}
 
-		private static int Pixels(Bitmap bmp, int top, int height, Func<Color, bool> match)
+		private static int Pixels(Bitmap bmp, int top, int height, int width, Func<Color, bool> match)
 		{
 			int n = 0;
 			for (int y = top; y < top + height; y++)
-				for (int x = 0; x < bmp.Width; x++)
+				for (int x = 0; x < width; x++)
 					if (match(bmp.GetPixel(x, y)))
 						n++;
 			return n;
@@ -56,11 +56,15 @@ namespace Money.Tests
 				list.DrawToBitmap(bmp, new Rectangle(0, 0, bmp.Width, bmp.Height));
 
 				Func<Color, bool> ink = c => c.R + c.G + c.B < 400;
+				// Each row: the symbol on the left, the quote or "invalid" on the right; none below.
 				for (int n = 0; n < 3; n++)
-					Assert.True(Pixels(bmp, n * row, row - 1, ink) > 0, "row " + n + " drawn");
-				Assert.Equal(0, Pixels(bmp, 3 * row, row, ink));
-				Assert.True(Pixels(bmp, 0, row, c => c.G > 80 && c.R < 60 && c.B < 60) > 0, "rise in green");
-				Assert.True(Pixels(bmp, row, row, c => c.R > 200 && c.G < 80 && c.B < 80) > 0, "fall in red");
+				{
+					Assert.True(Pixels(bmp, n * row, row - 1, 80, ink) > 0, "symbol " + n);
+					Assert.True(Pixels(bmp, n * row, row - 1, bmp.Width, ink) > Pixels(bmp, n * row, row - 1, 80, ink), "quote " + n);
+				}
+				Assert.Equal(0, Pixels(bmp, 3 * row, row, bmp.Width, ink));
+				Assert.True(Pixels(bmp, 0, row, bmp.Width, c => c.G > 80 && c.R < 60 && c.B < 60) > 0, "rise in green");
+				Assert.True(Pixels(bmp, row, row, bmp.Width, c => c.R > 200 && c.G < 80 && c.B < 80) > 0, "fall in red");
 
 				Assert.True(list.MoveDown());
 				Assert.True(list.Action());

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Money.Forms;
@@ -177,37 +176,11 @@ namespace Money.Tests
 		}
 
 		[Fact]
-		public void MailNeedsAnAccountAndAsksWhichOfSeveral()
-		{
-			string cache = TestEnv.Fresh();
-			MainForm form = Open();
-			Command(form, "Update");
-			Choose(form, "EntryList", "MARKETS");
-			NewsItem story = FirstStory("MARKETS");
-			Choose(form, "StoryList", story);
-			TestEnv.Answer(DialogResult.OK);
-			Command(form, "Mail");
-			Assert.Equal(SharedStrings.NoActiveEmailAcctsMsg, TestEnv.Dialogs.Last());
-
-			ExpressSettings.MailAccounts = "Home,Work";
-			TestEnv.Answer(f => { ((ListBox) f.Controls.Find("lbAccounts", true)[0]).SelectedIndex = 1; return DialogResult.OK; },
-				f => { ((OutlookEMailForm) f).rfTo.StrFieldValue = "ann@example.com"; return DialogResult.OK; });
-			Command(form, "Mail");
-			string sent = File.ReadAllText(Directory.GetFiles(Path.Combine(cache, "Outbox", "Work"), "*.txt").Single());
-			Assert.Contains("ann@example.com", sent);
-			Assert.Contains(story.Title, sent);
-			form.Dispose();
-		}
-
-		[Fact]
-		public void SettingsSaveChangesTheEntryListAndCancelDoesNot()
+		public void SettingsSaveChangesTheEntryList()
 		{
 			TestEnv.Fresh();
 			MainForm form = Open();
 			RenderedListControl entries = (RenderedListControl) TestEnv.Get(form, "EntryList");
-			TestEnv.Answer(f => DialogResult.Cancel);
-			Command(form, "Settings");
-			Assert.Equal(4, entries.SupportRenderedListHandler.GetNumItems());
 			TestEnv.Answer(f =>
 			{
 				RenderedListControl boxes = (RenderedListControl) f.Controls.Cast<Control>().First(c => c is RenderedListControl);

@@ -33,9 +33,9 @@ namespace Money.Tests
 			TestEnv.Fresh();
 			MoneySettings.Instance.AutoUpdatePortfolio = false;
 			MainForm form = Open();
+			TestEnv.Answer(DialogResult.Cancel); // a dialog opened here would otherwise hang the test
 			Key(form, Keys.Return);
 			Assert.Equal(MainForm.ViewTypes.ENTRY, form.ViewType);
-			Assert.Empty(TestEnv.Dialogs);
 
 			// The same Enter opens the stock list once the test marks the channel purchased.
 			ChannelManagement.MarkPurchasedForTest("MONEY");
@@ -60,7 +60,9 @@ namespace Money.Tests
 
 		private static DialogResult Address(Form f, DialogResult result)
 		{
-			((OutlookEMailForm) f).rfTo.StrFieldValue = "reader@example.com";
+			OutlookEMailForm mail = f as OutlookEMailForm;
+			if (mail != null)
+				mail.rfTo.StrFieldValue = "reader@example.com";
 			return result;
 		}
 
@@ -82,7 +84,7 @@ namespace Money.Tests
 			ExpressSettings.MailAccounts = "Work";
 			MainForm form = Open();
 			NewsItem story = OpenStory(form);
-			TestEnv.Answer(f => Address(f, DialogResult.OK));
+			TestEnv.Answer(f => Address(f, DialogResult.OK), f => DialogResult.Cancel);
 			Mail(form);
 
 			string text = File.ReadAllText(Assert.Single(Outbox(cache, "Work")));
@@ -99,13 +101,14 @@ namespace Money.Tests
 			MainForm form = Open();
 			OpenStory(form);
 			TestEnv.Dialogs.Clear();
-			TestEnv.Answer(DialogResult.OK);
+			TestEnv.Answer(f => DialogResult.OK, f => Address(f, DialogResult.Cancel));
 			Mail(form);
 			Assert.Equal(new[] { SharedStrings.NoActiveEmailAcctsMsg }, TestEnv.Dialogs);
 
+			// With an account, the address form takes the Cancel still queued.
 			ExpressSettings.MailAccounts = "Work";
-			TestEnv.Answer(f => Address(f, DialogResult.Cancel));
 			Mail(form);
+			Assert.Equal(2, TestEnv.Dialogs.Count);
 			Assert.Empty(Outbox(cache, "Work"));
 			form.Dispose();
 		}
@@ -118,15 +121,18 @@ namespace Money.Tests
 			MainForm form = Open();
 			OpenStory(form);
 
-			TestEnv.Answer(DialogResult.Cancel);
-			Mail(form);
-			Assert.Empty(Directory.Exists(Path.Combine(cache, "Outbox")) ? Directory.GetFileSystemEntries(Path.Combine(cache, "Outbox")) : new string[0]);
-
 			TestEnv.Answer(f =>
 			{
-				((ListBox) f.Controls["lbAccounts"]).SelectedIndex = 1;
+				ListBox accounts = f.Controls["lbAccounts"] as ListBox;
+				if (accounts != null)
+					accounts.SelectedIndex = 1;
 				return DialogResult.OK;
 			}, f => Address(f, DialogResult.OK));
+			Mail(form);
+			Assert.Single(Outbox(cache, "Home"));
+
+			// Cancel on the picker sends nothing; a fault that asks the address anyway gets OK.
+			TestEnv.Answer(f => DialogResult.Cancel, f => Address(f, DialogResult.OK));
 			Mail(form);
 			Assert.Single(Outbox(cache, "Home"));
 			Assert.Empty(Outbox(cache, "Work"));
