@@ -5,4 +5,4 @@ set -e
 cd "$(dirname "$0")"
 dotnet build tests/Money.Tests -nologo -v q
 runner="$(dotnet nuget locals global-packages -l | sed 's/^[^:]*: *//')/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
-xvfb-run -a mono "$runner" tests/Money.Tests/bin/Debug/net48/Money.Tests.dll -parallel none -noshadow
+xvfb-run -a mono "$runner" tests/Money.Tests/bin/Debug/net48/Money.Tests.dll -parallel none -noshadow -noappdomain

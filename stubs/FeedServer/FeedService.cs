@@ -1,6 +1,7 @@
 // Stand-in for the quote and news feed server: answers the program's feed requests (supercall,
 // express30_stocks.php, express30_news.php) over HTTP on 127.0.0.1 from the data files in FeedData.
 using System;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Globalization;
 using System.IO;
@@ -22,22 +23,18 @@ namespace FeedServer
 		#endregion
 
 		#region Members
-		public FeedData Data;
+		private readonly FeedData Data;
 		private HttpListener listener;
 		private Thread worker;
 		#endregion
 
 		#region Start And Stop
 		/// <summary>
-		/// Reads the data files from dataFolder (default: FeedData beside this assembly).
+		/// Reads the data files from FeedData beside this assembly.
 		/// </summary>
-		public FeedService(string dataFolder = null)
+		public FeedService()
 		{
-			if (dataFolder == null)
-			{
-				dataFolder = Path.Combine(Path.GetDirectoryName(typeof(FeedService).Assembly.Location), "FeedData");
-			}
-			Data = new FeedData(dataFolder);
+			Data = new FeedData(Path.Combine(Path.GetDirectoryName(typeof(FeedService).Assembly.Location), "FeedData"));
 		}
 
 		public void Start(int port)
@@ -187,7 +184,7 @@ namespace FeedServer
 		/// </summary>
 		private bool Quotes(string symbolList, Reply reply)
 		{
-			var symbols = FeedData.SplitList(symbolList);
+			List<string> symbols = FeedData.SplitList(symbolList);
 			if (symbols.Count == 0)
 			{
 				reply.Error("no symbols", QuoteDelimiter);
@@ -212,13 +209,13 @@ namespace FeedServer
 		/// the answer, and for each story: "story", title, summary, number, image flag, video flag,
 		/// timestamp.
 		/// </summary>
-		private void Stories(System.Collections.Generic.List<string> keys, int max, bool company, Reply reply)
+		private void Stories(List<string> keys, int max, bool company, Reply reply)
 		{
 			reply.Delimiter = NewsDelimiter;
 			reply.Token("start");
 			foreach (string key in keys)
 			{
-				var stories = Data.Find(company ? Data.CompanyStories : Data.Stories, key, max);
+				List<FeedStory> stories = Data.Find(company ? Data.CompanyStories : Data.Stories, key, max);
 				reply.Token(company ? key.ToUpperInvariant() : key);
 				reply.Token(stories.Count.ToString(CultureInfo.InvariantCulture));
 				reply.Token(DateTime.Now.ToString("MM/dd/yyyy h:mmtt", CultureInfo.InvariantCulture));

@@ -16,15 +16,6 @@ namespace Money.Tests
 	public class DataTests
 	{
 		/// <summary>
-		/// A new start of the program on the same cache folder: every cache loads anew.
-		/// </summary>
-		private static void Restart(string folder)
-		{
-			TestEnv.Fresh();
-			ExpressSettings.CacheFolder = folder;
-		}
-
-		/// <summary>
 		/// 10 IBM bought at 100 (commission 5), 4 of them sold at 110 (commission 5), 2000 cash in.
 		/// </summary>
 		private static Portfolio Make(string name)
@@ -37,18 +28,13 @@ namespace Money.Tests
 			return p;
 		}
 
-		private static string[] Numbers(string symbol)
-		{
-			return CompanyNewsCache.Instance.LoadCompanyNewsStories(symbol).Select(s => s.Number).OrderBy(n => n).ToArray();
-		}
-
 		[Fact]
 		public void PortfolioCacheSavesAndLoadsPortfolios()
 		{
 			string folder = TestEnv.Fresh();
 			PortfolioCache.Instance.AddPortfolio(Make("Growth"));
 			Assert.True(PortfolioCache.SaveToCache());
-			Restart(folder);
+			TestEnv.Fresh(folder);
 
 			Portfolio p = PortfolioCache.Instance.GetPortfolio(0);
 			Assert.Equal(1, PortfolioCache.Instance.PortfolioCount);
@@ -71,11 +57,11 @@ namespace Money.Tests
 			cache.AddCompanyNewsStory("AB", new NewsItem { Number = "1", Title = "New", Story = "Summary", Summary = true });
 			cache.AddCompanyNewsStory("ABC", new NewsItem { Number = "2", Title = "Pictured", NewsImage = new Bitmap(3, 2) });
 			Assert.True(CompanyNewsCache.SaveToCache());
-			Restart(folder);
+			TestEnv.Fresh(folder);
 
-			Assert.Equal(new[] { "1", "2" }, Numbers("ABC"));
-			Assert.Equal(new[] { "1" }, Numbers("AB"));
-			Assert.Empty(Numbers("A"));
+			Assert.Equal(new[] { "1", "2" }, TestEnv.StoryNumbers("ABC"));
+			Assert.Equal(new[] { "1" }, TestEnv.StoryNumbers("AB"));
+			Assert.Empty(TestEnv.StoryNumbers("A"));
 			NewsItem first = CompanyNewsCache.Instance.GetNewsStoryFromID("1");
 			Assert.Equal(new object[] { "New", "Full text", false, true }, new object[] { first.Title, first.Story, first.Summary, first.ReadStory });
 			Assert.Equal(3, CompanyNewsCache.Instance.GetNewsStoryFromID("2").NewsImage.Width);
@@ -98,7 +84,7 @@ namespace Money.Tests
 			s.AutoUpdatePortfolio = false;
 			s.DateLastUpdated = new DateTime(2007, 6, 15, 16, 0, 0);
 			Assert.True(MoneySettings.SaveToCache());
-			Restart(folder);
+			TestEnv.Fresh(folder);
 
 			s = MoneySettings.Instance;
 			Assert.Equal(20, s.Items.Count);
@@ -121,7 +107,7 @@ namespace Money.Tests
 			Assert.Equal(0, PortfolioCache.Instance.PortfolioCount);
 			PortfolioCache.Instance.AddPortfolio(Make("Kept"));
 			Assert.True(PortfolioCache.SaveToCache());
-			Restart(folder);
+			TestEnv.Fresh(folder);
 			Assert.Equal("Kept", PortfolioCache.Instance.GetPortfolio(0).Name);
 		}
 
@@ -135,11 +121,11 @@ namespace Money.Tests
 			File.Move(file, file + ".backup");
 			File.WriteAllText(file, "half written");
 
-			Restart(folder);
+			TestEnv.Fresh(folder);
 			TestEnv.Answer(DialogResult.No);
 			Assert.Equal(0, PortfolioCache.Instance.PortfolioCount);
 
-			Restart(folder);
+			TestEnv.Fresh(folder);
 			TestEnv.Answer(DialogResult.Yes);
 			Assert.Equal("Saved", PortfolioCache.Instance.GetPortfolio(0).Name);
 			Assert.Contains("restore the backup", TestEnv.Dialogs.Single());

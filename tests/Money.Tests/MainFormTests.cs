@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Money.Forms;
@@ -37,10 +38,9 @@ namespace Money.Tests
 		private static void Command(MainForm form, string text)
 		{
 			TuxedoCommandBar bar = (TuxedoCommandBar) TestEnv.Get(form, "CommandBar");
-			List<TuxedoCommandBarItem> items = (List<TuxedoCommandBarItem>) TestEnv.Get(bar, "items");
 			Assert.True(bar.Visible);
 			while (bar.MoveLeft(false)) { }
-			for (int i = items.FindIndex(item => item.Text == text); i > 0; i--)
+			for (int i = CommandTexts(form).IndexOf(text); i > 0; i--)
 				bar.MoveRight(false);
 			bar.Action();
 			TestEnv.PumpUntil(() => form.ProxyControl == null);
@@ -71,9 +71,17 @@ namespace Money.Tests
 			TestEnv.PumpUntil(() => form.ProxyControl == null);
 		}
 
-		private static NewsItem FirstStory(string category)
+		/// <summary>
+		/// Update, then the category's story list and its first story (or the first that matches)
+		/// in the viewer.
+		/// </summary>
+		private static NewsItem OpenStory(MainForm form, string category, Func<NewsItem, bool> which = null)
 		{
-			return NewsItemsCache.Instance.GetItemsForCategory(category)[0];
+			Command(form, "Update");
+			Choose(form, "EntryList", category);
+			NewsItem story = NewsItemsCache.Instance.GetItemsForCategory(category).First(which ?? (item => true));
+			Choose(form, "StoryList", story);
+			return story;
 		}
 
 		[Fact]
@@ -124,10 +132,7 @@ namespace Money.Tests
 		{
 			TestEnv.Fresh();
 			MainForm form = Open();
-			Command(form, "Update");
-			Choose(form, "EntryList", "BUSINESS");
-			NewsItem story = FirstStory("BUSINESS");
-			Choose(form, "StoryList", story);
+			NewsItem story = OpenStory(form, "BUSINESS");
 			Assert.Equal(MainForm.ViewTypes.STORY_DETAIL, form.ViewType);
 			Assert.True(story.ReadStory);
 			Command(form, "Back");
@@ -145,11 +150,8 @@ namespace Money.Tests
 		{
 			TestEnv.Fresh();
 			MainForm form = Open();
-			Command(form, "Update");
-			Choose(form, "EntryList", "MARKETS");
-			NewsItem story = FirstStory("MARKETS");
+			NewsItem story = OpenStory(form, "MARKETS");
 			string summary = story.Story;
-			Choose(form, "StoryList", story);
 			Command(form, "Full");
 			Assert.False(story.Summary);
 			Assert.True(story.Story.Length > summary.Length);
@@ -163,15 +165,64 @@ namespace Money.Tests
 		{
 			TestEnv.Fresh();
 			MainForm form = Open();
-			Command(form, "Update");
-			Choose(form, "EntryList", "MARKETS");
-			NewsItem story = NewsItemsCache.Instance.GetItemsForCategory("MARKETS").First(item => item.HasImage == 'Y');
-			Choose(form, "StoryList", story);
+			NewsItem story = OpenStory(form, "MARKETS", item => item.HasImage == 'Y');
 			System.Drawing.Image shown = null;
 			TestEnv.Answer(f => { shown = ((ImageViewerForm) f).Image; return DialogResult.OK; });
 			Command(form, "Image");
 			TestEnv.PumpUntil(() => shown != null);
 			Assert.Same(story.NewsImage, shown);
+			form.Dispose();
+		}
+
+		private static DialogResult Address(Form f, DialogResult result)
+		{
+			OutlookEMailForm mail = f as OutlookEMailForm;
+			if (mail != null)
+				mail.rfTo.StrFieldValue = "reader@example.com";
+			return result;
+		}
+
+		private static string[] Outbox(string cache, string account)
+		{
+			string folder = Path.Combine(cache, "Outbox", account);
+			return Directory.Exists(folder) ? Directory.GetFiles(folder, "*.txt") : new string[0];
+		}
+
+		[Fact]
+		public void MailGoesToTheOnlyAccountOrTheOneChosen()
+		{
+			string cache = TestEnv.Fresh();
+			MainForm form = Open();
+			NewsItem story = OpenStory(form, "MARKETS");
+			TestEnv.Answer(DialogResult.OK);
+			Menu(form, "menuEMailStory");
+			Assert.Equal(new[] { SharedStrings.NoActiveEmailAcctsMsg }, TestEnv.Dialogs);
+
+			// One account: only the address form; OK sends to its outbox, Cancel sends nothing.
+			ExpressSettings.MailAccounts = "Work";
+			TestEnv.Answer(f => Address(f, DialogResult.OK), f => Address(f, DialogResult.Cancel));
+			Menu(form, "menuEMailStory");
+			Menu(form, "menuEMailStory");
+			Assert.Equal(3, TestEnv.Dialogs.Count);
+			string text = File.ReadAllText(Assert.Single(Outbox(cache, "Work")));
+			Assert.Contains("To: reader@example.com\r\n", text);
+			Assert.Contains("Subject: " + story.Title + "\r\n", text);
+			Assert.Contains(story.Story, text);
+
+			// Several: the account chosen gets it; Cancel on the picker sends nothing, and a fault
+			// that asks the address anyway gets OK.
+			ExpressSettings.MailAccounts = "Work, Home";
+			TestEnv.Answer(f =>
+			{
+				ListBox accounts = f.Controls["lbAccounts"] as ListBox;
+				if (accounts != null)
+					accounts.SelectedIndex = 1;
+				return DialogResult.OK;
+			}, f => Address(f, DialogResult.OK), f => DialogResult.Cancel, f => Address(f, DialogResult.OK));
+			Menu(form, "menuEMailStory");
+			Menu(form, "menuEMailStory");
+			Assert.Single(Outbox(cache, "Home"));
+			Assert.Single(Outbox(cache, "Work"));
 			form.Dispose();
 		}
 
@@ -214,9 +265,7 @@ namespace Money.Tests
 		{
 			string cache = TestEnv.Fresh();
 			MainForm form = Open();
-			Command(form, "Update");
-			Choose(form, "EntryList", "MARKETS");
-			Choose(form, "StoryList", FirstStory("MARKETS"));
+			OpenStory(form, "MARKETS");
 			Command(form, "Back");
 			Assert.Equal(MainForm.ViewTypes.STORY_LIST, form.ViewType);
 			Command(form, "Page One");
@@ -224,8 +273,7 @@ namespace Money.Tests
 			Assert.Equal(PEXShared.Forms.CommonViewType.PageOne, form.ReturnType);
 			int stories = NewsItemsCache.Instance.TotalItems("MARKETS");
 
-			TestEnv.Fresh();
-			ExpressSettings.CacheFolder = cache;
+			TestEnv.Fresh(cache);
 			Assert.Equal(stories, NewsItemsCache.Instance.TotalItems("MARKETS"));
 			Assert.True(MoneySettings.Instance.Indicies[0].HasData());
 		}
@@ -247,11 +295,12 @@ namespace Money.Tests
 			Assert.Same(entries, form.ActiveControl);
 			form.Dispose();
 		}
-	
-		private static MainForm OpenStocks()
+
+		private static MainForm OpenStocks(bool autoUpdate = true)
 		{
 			TestEnv.Fresh();
 			ChannelManagement.MarkPurchasedForTest("MONEY");
+			MoneySettings.Instance.AutoUpdatePortfolio = autoUpdate;
 			MainForm form = Open();
 			Choose(form, "EntryList", "STOCKS");
 			return form;
@@ -268,9 +317,14 @@ namespace Money.Tests
 		}
 
 		[Fact]
-		public void PortfolioTrackingUpdatesStaleQuotesFirst()
+		public void PortfolioTrackingOpensOncePurchasedAndUpdatesStaleQuotesFirst()
 		{
-			MainForm form = OpenStocks();
+			TestEnv.Fresh();
+			MainForm form = Open();
+			Choose(form, "EntryList", "STOCKS");
+			Assert.Equal(MainForm.ViewTypes.ENTRY, form.ViewType);
+			ChannelManagement.MarkPurchasedForTest("MONEY");
+			Choose(form, "EntryList", "STOCKS");
 			Assert.Equal(MainForm.ViewTypes.STOCK_MAIN, form.ViewType);
 			Assert.True(Stock("IBM").HasData());
 			Assert.Equal(new[] { "Back", "Update", "New", "Hot" }, CommandTexts(form));
@@ -396,18 +450,14 @@ namespace Money.Tests
 		[Fact]
 		public void HotStocksOfferDownloadThenOpenFirstStory()
 		{
-			TestEnv.Fresh();
-			ChannelManagement.MarkPurchasedForTest("MONEY");
-			MoneySettings.Instance.AutoUpdatePortfolio = false;
-			MainForm form = Open();
-			Choose(form, "EntryList", "STOCKS");
+			MainForm form = OpenStocks(false);
 			TestEnv.Answer(DialogResult.Yes);
 			Command(form, "Hot");
 			Assert.Equal("Hot stocks not downloaded", TestEnv.Dialogs.Single());
 			Assert.Equal(MainForm.ViewTypes.STOCK_MAIN, form.ViewType);
 			Command(form, "Hot");
 			Assert.Equal(MainForm.ViewTypes.STORY_DETAIL, form.ViewType);
-			Assert.Same(FirstStory("HS"), ((StoryHandler) TestEnv.Get(form, "StoryHandler")).Story);
+			Assert.Same(NewsItemsCache.Instance.GetItemsForCategory("HS")[0], ((StoryHandler) TestEnv.Get(form, "StoryHandler")).Story);
 			form.Dispose();
 		}
 
@@ -481,5 +531,5 @@ namespace Money.Tests
 			form.Close();
 			Assert.True(form.IsDisposed);
 		}
-}
+	}
 }

@@ -185,7 +185,7 @@ namespace Money.Tests
 		{
 			TestEnv.Fresh();
 			Portfolio p = new Portfolio();
-			p.AddTransaction(Txn(Kind.CashIn, "", 0, 0, 0, 1000));
+			p.AddTransaction(Txn(Kind.CashIn, "", 0, 0, 0, 1500));
 			p.AddTransaction(Txn(Kind.Buy, "IBM", 10, 100, 0));
 			ManualResetEvent changed = new ManualResetEvent(false);
 			PortfolioChanged handler = sender => { if (sender == p) changed.Set(); };
@@ -205,9 +205,14 @@ namespace Money.Tests
 			}
 			Position ibm = p.FindPosition("IBM");
 			Assert.Equal(105.90, ibm.Last, 6);
+			Assert.Equal(1.30, ibm.Change, 6);
+			Assert.Equal(0.0124, ibm.PctDayChange, 6);
+			Assert.Equal("06/15/2007", ibm.LastDate);
 			Assert.Equal(StockChange.Advancing, ibm.PhaseDir);
 			Assert.Equal(StockChange.Neutral, ibm.PhaseDir);
-			Assert.Equal(1059, p.TotalValue, 6);
+			Assert.Equal(2, p.AllPositions.Count);
+			Assert.Equal(500, p.FindPosition("$$CASH").HoldingsValue, 6);
+			Assert.Equal(1559, p.TotalValue, 6);
 
 			using (Bitmap bmp = new Bitmap(10, 10))
 			using (Graphics g = Graphics.FromImage(bmp))
@@ -243,7 +248,14 @@ namespace Money.Tests
 			int performance = DrawList(positions);
 			Assert.True(basic > dayWatch && performance > basic, basic + " " + dayWatch + " " + performance);
 			TestEnv.PumpUntil(() => (bool) positions.GetType().GetProperty("NewsReceived").GetValue(positions));
-			Assert.Contains("7004", CompanyNewsCache.Instance.LoadCompanyNewsStories("MSFT").Select(s => s.Number));
+			Assert.Equal(new[] { "7001", "7002", "7004" }, TestEnv.StoryNumbers("IBM"));
+			Assert.Equal(new[] { "7003", "7004" }, TestEnv.StoryNumbers("MSFT"));
+			NewsItem story = CompanyNewsCache.Instance.GetNewsStoryFromID("7002");
+			Assert.Equal("IBM unveils faster server chip", story.Title);
+			Assert.Equal("IBM unveiled a server chip that runs twice as fast as its predecessor.", story.Story);
+			Assert.True(story.Summary);
+			Assert.Equal('Y', story.HasImage);
+			Assert.Equal(new DateTime(2007, 6, 13, 10, 0, 0), story.Date);
 
 			// portfolios, with the ticker strip under each name
 			BaseListHandler portfolios = Handler("PortfolioListHandler", "Summary", false);

@@ -80,7 +80,7 @@ namespace Money.Prototype.Controls
 		{
 			String dir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().ManifestModule.FullyQualifiedName);
 			// Adds a trailing separator so the folder name is not glued onto the directory name.
-			if (!dir.EndsWith("\\"))
+			if (!dir.EndsWith("/"))
 				dir += "/";
 			dir += "Images/";
 

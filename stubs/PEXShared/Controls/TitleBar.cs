@@ -34,11 +34,8 @@ namespace PEXShared.Controls
 			g.FillRectangle(Constants.ShadingBrush, ClientRectangle);
 			g.DrawLine(Constants.SeparatorLinePen, 0, ClientSize.Height - 1, ClientSize.Width, ClientSize.Height - 1);
 
-			StringFormat sf = new StringFormat(StringFormatFlags.NoWrap);
-			sf.LineAlignment = StringAlignment.Center;
-			sf.Trimming = StringTrimming.EllipsisCharacter;
 			Rectangle rc = new Rectangle(Configuration.ScaleX(4), 0, ClientSize.Width - Configuration.ScaleX(8), ClientSize.Height);
-			g.DrawString(title, Constants.FontBold, Constants.BlackBrush, rc, sf);
+			g.DrawString(title, Constants.FontBold, Constants.BlackBrush, rc, Constants.LineFormat);
 		}
 	}
 }

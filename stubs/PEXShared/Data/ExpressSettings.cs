@@ -68,6 +68,8 @@ namespace PEXShared.Data
 		#endregion
 
 		#region Persisted settings
+		private const string CacheName = "express_settings";
+
 		private static ExpressSettings _Instance;
 		private static readonly object csInstance = new object();
 
@@ -89,7 +91,7 @@ namespace PEXShared.Data
 					if (_Instance == null)
 					{
 						_Instance = new ExpressSettings();
-						new CacheFileTool(CacheFileTool.CalcCacheFileName("express_settings")).Load(_Instance);
+						new CacheFileTool(CacheFileTool.CalcCacheFileName(CacheName)).Load(_Instance);
 					}
 					return _Instance;
 				}
@@ -137,7 +139,7 @@ namespace PEXShared.Data
 		{
 			try
 			{
-				return new CacheFileTool(CacheFileTool.CalcCacheFileName("express_settings")).Save(Instance);
+				return new CacheFileTool(CacheFileTool.CalcCacheFileName(CacheName)).Save(Instance);
 			}
 			catch (Exception ex)
 			{

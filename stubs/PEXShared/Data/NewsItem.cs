@@ -41,10 +41,6 @@ namespace PEXShared.Data
 		public Image NewsImage = null;
 		#endregion
 
-		public NewsItem()
-		{
-		}
-
 		/// <summary>
 		/// Formats of Timestamp tried first; any other date text is read in invariant form.
 		/// </summary>

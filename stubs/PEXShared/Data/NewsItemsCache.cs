@@ -59,8 +59,9 @@ namespace PEXShared.Data
 						return;
 				}
 
+				DateTime date = item.Date;
 				int index = 0;
-				while (index < list.Count && list[index].Date >= item.Date)
+				while (index < list.Count && list[index].Date >= date)
 					index++;
 				list.Insert(index, item);
 			}

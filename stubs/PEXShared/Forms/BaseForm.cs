@@ -99,6 +99,23 @@ namespace PEXShared.Forms
 			}
 		}
 
+		/// <summary>
+		/// Whether key is one that the form hands to its ActiveControl: an arrow or Enter.
+		/// </summary>
+		internal static bool IsTabbingKey(Keys key)
+		{
+			switch (key)
+			{
+				case Keys.Up:
+				case Keys.Down:
+				case Keys.Left:
+				case Keys.Right:
+				case Keys.Return:
+					return true;
+			}
+			return false;
+		}
+
 		private void FocusActiveControl()
 		{
 			Control control = activeControl as Control;
@@ -122,19 +139,10 @@ namespace PEXShared.Forms
 		/// </summary>
 		protected override bool ProcessDialogKey(Keys keyData)
 		{
-			switch (keyData)
+			if (IsTabbingKey(keyData) && KeyPreview && activeControl != null)
 			{
-				case Keys.Up:
-				case Keys.Down:
-				case Keys.Left:
-				case Keys.Right:
-				case Keys.Return:
-					if (KeyPreview && activeControl != null)
-					{
-						OnKeyDown(new KeyEventArgs(keyData));
-						return true;
-					}
-					break;
+				OnKeyDown(new KeyEventArgs(keyData));
+				return true;
 			}
 			return base.ProcessDialogKey(keyData);
 		}

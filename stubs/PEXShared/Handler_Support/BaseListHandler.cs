@@ -151,11 +151,7 @@ namespace PEXShared.Handler_Support
 			}
 			else
 			{
-				StringFormat sf = new StringFormat(StringFormatFlags.NoWrap);
-				sf.Alignment = StringAlignment.Center;
-				sf.LineAlignment = StringAlignment.Center;
-				sf.Trimming = StringTrimming.EllipsisCharacter;
-				g.DrawString(AdItem.adText, Constants.FontBold, Constants.BlueBrush, rc, sf);
+				g.DrawString(AdItem.adText, Constants.FontBold, Constants.BlueBrush, rc, Constants.CenteredLineFormat);
 				g.DrawLine(Constants.SeparatorLinePen, 0, rc.Bottom - 1, rc.Right, rc.Bottom - 1);
 			}
 		}

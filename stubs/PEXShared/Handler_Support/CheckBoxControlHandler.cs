@@ -69,13 +69,10 @@ namespace PEXShared.Handler_Support
 				g.DrawLines(Constants.BlackPen, mark);
 			}
 
-			StringFormat sf = new StringFormat(StringFormatFlags.NoWrap);
-			sf.LineAlignment = StringAlignment.Center;
-			sf.Trimming = StringTrimming.EllipsisCharacter;
 			Rectangle rcText = rc;
 			rcText.X = box.Right + Configuration.ScaleX(6);
 			rcText.Width = rc.Right - rcText.X;
-			g.DrawString(item.Text, Constants.FontNormal, Constants.BlackBrush, rcText, sf);
+			g.DrawString(item.Text, Constants.FontNormal, Constants.BlackBrush, rcText, Constants.LineFormat);
 			g.DrawLine(Constants.SeparatorLinePen, 0, rc.Bottom - 1, rc.Right, rc.Bottom - 1);
 		}
 	}

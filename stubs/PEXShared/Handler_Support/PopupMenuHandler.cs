@@ -34,13 +34,10 @@ namespace PEXShared.Handler_Support
 
 		protected override void OnDrawItem(Graphics g, Rectangle rc, int ndx, int OrigNdx)
 		{
-			StringFormat sf = new StringFormat(StringFormatFlags.NoWrap);
-			sf.LineAlignment = StringAlignment.Center;
-			sf.Trimming = StringTrimming.EllipsisCharacter;
 			Rectangle rcText = rc;
 			rcText.X += Configuration.ScaleX(4);
 			rcText.Width -= Configuration.ScaleX(4);
-			g.DrawString(_Items[ndx].ToString(), Constants.FontNormal, Constants.BlackBrush, rcText, sf);
+			g.DrawString(_Items[ndx].ToString(), Constants.FontNormal, Constants.BlackBrush, rcText, Constants.LineFormat);
 
 			if (DrawItemSeparators && ndx < _Items.Count - 1)
 			{

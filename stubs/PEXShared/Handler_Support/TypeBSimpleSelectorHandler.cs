@@ -19,21 +19,17 @@ namespace PEXShared.Handler_Support
 
 		public void Draw(Graphics g, Rectangle rc, SimpleSelector selector, bool bFocus)
 		{
-			StringFormat sf = new StringFormat(StringFormatFlags.NoWrap);
-			sf.Alignment = StringAlignment.Center;
-			sf.LineAlignment = StringAlignment.Center;
-			sf.Trimming = StringTrimming.EllipsisCharacter;
 
 			for (int i = 0; i < selector.Count; i++)
 			{
-				Rectangle rcItem = GetItemRect(rc, selector.Count, i);
+				Rectangle rcItem = Utility.ColumnRect(rc, selector.Count, i);
 				bool current = (i == selector.SelectedIndex);
 				if (current)
 				{
 					g.FillRectangle(bFocus ? Constants.ShadingBrush : Constants.InactiveShadingBrush, rcItem);
 					g.DrawRectangle(Constants.SeparatorLinePen, rcItem.X, rcItem.Y, rcItem.Width - 1, rcItem.Height - 1);
 				}
-				g.DrawString(Convert.ToString(selector.GetItem(i)), current ? Constants.FontBold : Constants.FontNormal, Constants.BlackBrush, rcItem, sf);
+				g.DrawString(Convert.ToString(selector.GetItem(i)), current ? Constants.FontBold : Constants.FontNormal, Constants.BlackBrush, rcItem, Constants.CenteredLineFormat);
 			}
 			g.DrawLine(Constants.SeparatorLinePen, rc.Left, rc.Bottom - 1, rc.Right, rc.Bottom - 1);
 		}
@@ -45,13 +41,6 @@ namespace PEXShared.Handler_Support
 				return -1;
 			}
 			return Math.Min(selector.Count - 1, (pt.X - rc.X) * selector.Count / Math.Max(1, rc.Width));
-		}
-
-		private Rectangle GetItemRect(Rectangle rc, int count, int ndx)
-		{
-			int width = rc.Width / count;
-			int right = (ndx == count - 1) ? rc.Right : rc.X + (ndx + 1) * width;
-			return new Rectangle(rc.X + ndx * width, rc.Y, right - (rc.X + ndx * width), rc.Height);
 		}
 	}
 }

@@ -40,13 +40,9 @@ namespace PEXShared.Handler_Support
 			object item = selector.GetItem(ndx);
 			if (item != null)
 			{
-				StringFormat sf = new StringFormat(StringFormatFlags.NoWrap);
-				sf.Alignment = StringAlignment.Center;
-				sf.LineAlignment = StringAlignment.Center;
-				sf.Trimming = StringTrimming.EllipsisCharacter;
 				StockItem stock = item as StockItem;
 				string text = (stock != null) ? stock.Symbol : Convert.ToString(item);
-				g.DrawString(text, Constants.FontBold, Constants.BlackBrush, new Rectangle(rc.X + arrow, rc.Y, rc.Width - 2 * arrow, rc.Height), sf);
+				g.DrawString(text, Constants.FontBold, Constants.BlackBrush, new Rectangle(rc.X + arrow, rc.Y, rc.Width - 2 * arrow, rc.Height), Constants.CenteredLineFormat);
 			}
 			g.DrawLine(Constants.SeparatorLinePen, rc.Left, rc.Bottom - 1, rc.Right, rc.Bottom - 1);
 		}

@@ -47,5 +47,23 @@ namespace PEXShared.Miscellaneous
 		public static readonly Pen SeparatorLinePen = new Pen(Color.FromArgb(200, 200, 200));
 		public static readonly Pen ShadingPen = new Pen(Color.FromArgb(120, 150, 210));
 		#endregion
+
+		#region String formats
+		/// <summary>
+		/// One line, centred vertically and cut with an ellipsis; the second one also centred
+		/// across. Shared by the controls' painting: never change them.
+		/// </summary>
+		internal static readonly StringFormat LineFormat = NewLineFormat(StringAlignment.Near);
+		internal static readonly StringFormat CenteredLineFormat = NewLineFormat(StringAlignment.Center);
+
+		private static StringFormat NewLineFormat(StringAlignment alignment)
+		{
+			StringFormat sf = new StringFormat(StringFormatFlags.NoWrap);
+			sf.Alignment = alignment;
+			sf.LineAlignment = StringAlignment.Center;
+			sf.Trimming = StringTrimming.EllipsisCharacter;
+			return sf;
+		}
+		#endregion
 	}
 }

@@ -10,7 +10,7 @@ using PEXShared.Data;
 namespace PEXShared.Miscellaneous
 {
 	/// <summary>
-	/// Shared helpers. This part: number formatting and parsing, images and country codes.
+	/// Shared helpers. This part: number formatting and parsing, images, layout and country codes.
 	/// </summary>
 	public static partial class Utility
 	{
@@ -91,7 +91,7 @@ namespace PEXShared.Miscellaneous
 		}
 		#endregion
 
-		#region Images
+		#region Images and layout
 		/// <summary>
 		/// The picture embedded under name (e.g. "ExpressResources.Money.up.png") in any loaded
 		/// assembly, as a new bitmap the caller owns; null when there is none.
@@ -136,6 +136,17 @@ namespace PEXShared.Miscellaneous
 				attributes.SetColorKey(key, key);
 				g.DrawImage(image, new Rectangle(x, y, image.Width, image.Height), 0, 0, image.Width, image.Height, GraphicsUnit.Pixel, attributes);
 			}
+		}
+
+		/// <summary>
+		/// Column ndx of count equal columns side by side in rc; the last one also takes what the
+		/// division leaves over.
+		/// </summary>
+		internal static Rectangle ColumnRect(Rectangle rc, int count, int ndx)
+		{
+			int width = rc.Width / count;
+			int x = rc.X + ndx * width;
+			return new Rectangle(x, rc.Y, (ndx == count - 1) ? rc.Right - x : width, rc.Height);
 		}
 		#endregion
 

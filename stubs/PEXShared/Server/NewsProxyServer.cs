@@ -70,10 +70,8 @@ namespace PEXShared.Server
 			}
 			dataStream.Position = 0;
 			delimiter = Delimiter;
-			string token = ParseToken(dataStream);
-			if (token.IndexOf("error") >= 0 || token.IndexOf("start") < 0)
+			if (!ReadStart(dataStream))
 			{
-				Utility.HandleInvalidLogin(token, this);
 				return false;
 			}
 			if (bImage)

@@ -137,6 +137,26 @@ namespace PEXShared.Server
 
 		#region Parsing
 		/// <summary>
+		/// Reads the token that opens a reply part: true for "start". An error token, or anything
+		/// else, is reported through Utility.HandleInvalidLogin.
+		/// </summary>
+		internal bool ReadStart(Stream stream)
+		{
+			string token = ParseToken(stream);
+			if (token.IndexOf("error") >= 0)
+			{
+				Utility.HandleInvalidLogin(token, this);
+				return false;
+			}
+			if (token.IndexOf("start") < 0)
+			{
+				Utility.HandleInvalidLogin("Unexpected reply from the feed server.", this);
+				return false;
+			}
+			return true;
+		}
+
+		/// <summary>
 		/// The UTF-8 text up to the next delimiter, which is consumed. At the end of the stream
 		/// the rest is returned (empty when nothing is left).
 		/// </summary>

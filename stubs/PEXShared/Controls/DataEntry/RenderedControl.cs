@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
+using PEXShared.Forms;
 using PEXShared.Interfaces;
 using PEXShared.Miscellaneous;
 
@@ -41,7 +42,7 @@ namespace PEXShared.Controls.DataEntry
 
 		public RenderedControl()
 		{
-			SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.ResizeRedraw | ControlStyles.Selectable, true);
+			SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.Opaque | ControlStyles.ResizeRedraw | ControlStyles.Selectable, true);
 			BackColor = Color.White;
 		}
 
@@ -286,10 +287,6 @@ namespace PEXShared.Controls.DataEntry
 			}
 		}
 
-		protected override void OnPaintBackground(PaintEventArgs e)
-		{
-		}
-
 		protected override void OnPaint(PaintEventArgs e)
 		{
 			if (!memGraphics.CreateDoubleBuffer(e.Graphics, ClientSize.Width, ClientSize.Height))
@@ -372,16 +369,7 @@ namespace PEXShared.Controls.DataEntry
 		/// </summary>
 		protected override bool IsInputKey(Keys keyData)
 		{
-			switch (keyData & Keys.KeyCode)
-			{
-				case Keys.Up:
-				case Keys.Down:
-				case Keys.Left:
-				case Keys.Right:
-				case Keys.Return:
-					return true;
-			}
-			return base.IsInputKey(keyData);
+			return BaseForm.IsTabbingKey(keyData & Keys.KeyCode) || base.IsInputKey(keyData);
 		}
 
 		protected override void Dispose(bool disposing)

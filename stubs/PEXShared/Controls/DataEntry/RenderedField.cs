@@ -42,7 +42,7 @@ namespace PEXShared.Controls.DataEntry
 		internal Control Editor = null;
 
 		public RenderedField(string name, string strFieldValue, int intFieldValue, string strText)
-			: base(strText, new StringFormat(StringFormatFlags.NoWrap), false, Color.Black)
+			: base(strText, null, false, Color.Black)
 		{
 			this.name = name;
 			this.strFieldValue = (strFieldValue == null) ? string.Empty : strFieldValue;
@@ -159,19 +159,15 @@ namespace PEXShared.Controls.DataEntry
 
 		internal override void Draw(Graphics g, Rectangle rc, int labelWidth)
 		{
-			StringFormat sf = new StringFormat(StringFormatFlags.NoWrap);
-			sf.LineAlignment = StringAlignment.Center;
-			sf.Trimming = StringTrimming.EllipsisCharacter;
-
 			Rectangle rcLabel = new Rectangle(rc.X + Configuration.ScaleX(4), rc.Y, labelWidth - Configuration.ScaleX(4), rc.Height);
 			Brush labelBrush = (required && StrFieldValue.Length == 0) ? Constants.RedBrush : Constants.BlackBrush;
-			g.DrawString(StrText, Constants.FontNormal, labelBrush, rcLabel, sf);
+			g.DrawString(StrText, Constants.FontNormal, labelBrush, rcLabel, Constants.LineFormat);
 
 			Rectangle rcValue = GetValueRect(rc, labelWidth);
 			g.FillRectangle(Constants.WhiteBrush, rcValue);
 			g.DrawRectangle(Constants.BlackPen, rcValue.X, rcValue.Y, rcValue.Width - 1, rcValue.Height - 1);
 			rcValue.Inflate(-Configuration.ScaleX(2), 0);
-			g.DrawString(strFieldValue, Constants.FontNormal, Constants.BlackBrush, rcValue, sf);
+			g.DrawString(strFieldValue, Constants.FontNormal, Constants.BlackBrush, rcValue, Constants.LineFormat);
 		}
 		#endregion
 	}

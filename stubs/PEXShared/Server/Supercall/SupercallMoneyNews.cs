@@ -46,10 +46,8 @@ namespace PEXShared.Server.Supercall
 		public bool ProcessResponse(Stream dataStream, ProxyServerBase psBase)
 		{
 			psBase.delimiter = this.Delimiter;
-			string token = psBase.ParseToken(dataStream);
-			if (token.IndexOf("error") >= 0 || token.IndexOf("start") < 0)
+			if (!psBase.ReadStart(dataStream))
 			{
-				Utility.HandleInvalidLogin(token, psBase);
 				return false;
 			}
 			for (int categoryIndex = 0; categoryIndex < Categories.Length; categoryIndex++)
@@ -68,7 +66,7 @@ namespace PEXShared.Server.Supercall
 					item.Story = psBase.ParseToken(dataStream);
 					item.Number = psBase.ParseToken(dataStream);
 					item.Summary = true;
-					token = psBase.ParseToken(dataStream);
+					string token = psBase.ParseToken(dataStream);
 					if (token.Length > 0)
 					{
 						item.HasImage = token[0];

@@ -35,32 +35,26 @@ namespace PEXShared.Server.Supercall
 		public void ConstructURL(int id, StringBuilder sbURL)
 		{
 			SupercallProxyServer.SupercallURLElement(ProductID, id, 1, sbURL);
-			for (int n = 0; n < Stocks.Count; n++)
+			List<StockItem> stocks = Stocks;
+			for (int n = 0; n < stocks.Count; n++)
 			{
 				if (n > 0)
 				{
 					sbURL.Append(",");
 				}
-				sbURL.Append(Uri.EscapeDataString(Stocks[n].Symbol));
+				sbURL.Append(Uri.EscapeDataString(stocks[n].Symbol));
 			}
 		}
 
 		public bool ProcessResponse(Stream dataStream, ProxyServerBase psBase)
 		{
 			psBase.delimiter = this.Delimiter;
-			string token = psBase.ParseToken(dataStream);
-			if (token.IndexOf("error") >= 0)
+			if (!psBase.ReadStart(dataStream))
 			{
-				Utility.HandleInvalidLogin(token, psBase);
-				return false;
-			}
-			if (token.IndexOf("start") < 0)
-			{
-				Utility.HandleInvalidLogin("Unexpected reply from the feed server.", psBase);
 				return false;
 			}
 			int count = 0;
-			token = psBase.ParseToken(dataStream);
+			string token = psBase.ParseToken(dataStream);
 			if (token.IndexOf("symbols-") == 0)
 			{
 				count = Utility.ParseInteger(token.Substring(8));
