@@ -12,6 +12,7 @@ using PEXShared.Interfaces;
 using PEXShared.Miscellaneous;
 using PEXShared.Server;
 using PEXShared.Server.Supercall;
+using PEXShared.Server.Uclick;
 using PEXShared.util.logging;
 using Money.Data;
 using Money.Handler_Support;
@@ -1143,7 +1144,7 @@ namespace Money.Forms
                         CloseMenu();
                         return;
                     }
-                    if ( this.ActiveControl != CommandBar )
+                    if ( this.ActiveControl != CommandBar && CommandBar.Visible )
                     {
                         this.ActiveControl = CommandBar;
                         return;
@@ -1371,6 +1372,10 @@ namespace Money.Forms
                     // Editing works on whatever is selected in the stock list, so the selection
                     // must be set before switching here.
                     this.AEStock.EditItem = StockListHandler.GetSelectedItem() as PEXShared.Data.StockItem;
+                }
+                else if ( NewLocation == Money.Forms.MainForm.ViewTypes.STOCK_ADDSYMBOL )
+                {
+                    this.AEStock.EditItem = null;
                 }
                 // The chart-symbol variant gets no command bar items, and CommandBar stays hidden
                 // from HideAll.

@@ -427,7 +427,7 @@ namespace Money.UserControls
 			for( int i = 0; i < dataSetCount; i++ )
 				pens.Add( new Pen( DataSetColor[ i ] ) );
 
-			for( int i = 0; i < candleCount - 1; i++ )
+			for( int i = 0; i < candleCount; i++ )
 			{
 				if( xOff + xPts > this.ClientRectangle.Right - 40 )
 					break;
@@ -471,7 +471,7 @@ namespace Money.UserControls
 			for( int i = 0; i < dataSetCount; i++ )
 				pens.Add( new Pen( DataSetColor[ i ] ) );
 
-			for( int i = 0; i < candleCount - 1; i++ )
+			for( int i = 0; i < candleCount; i++ )
 			{
 				if( xOff + xPts > this.ClientRectangle.Right - 40 )
 					break;

@@ -164,8 +164,7 @@ namespace Money.UserControls
 
 				DrawGrid(g,max);
 
-				// Count - 1 means the last history item is never drawn.
-				for (int i = 0; i < Count - 1; i++)
+				for (int i = 0; i < Count; i++)
 				{
 					// The rightmost 40 pixels are kept for the volume labels drawn by DrawGrid.
 					if ((x + itemspacing) > (this.ClientRectangle.Right - 40))

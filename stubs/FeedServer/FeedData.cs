@@ -95,7 +95,7 @@ namespace FeedServer
 		public static List<string> SplitList(string list)
 		{
 			List<string> items = new List<string>();
-			foreach (string s in (list ?? String.Empty).Split(','))
+			foreach (string s in ((list == null) ? String.Empty : list).Split(','))
 			{
 				if (s.Trim().Length > 0)
 				{
@@ -132,7 +132,7 @@ namespace FeedServer
 			List<FeedStory> found = new List<FeedStory>();
 			foreach (FeedStory story in list)
 			{
-				if (found.Count < max && Array.FindIndex(story.Keys, k => k.Equals(key, StringComparison.OrdinalIgnoreCase)) >= 0)
+				if (found.Count < max && Array.FindIndex(story.Keys, delegate(string k) { return k.Equals(key, StringComparison.OrdinalIgnoreCase); }) >= 0)
 				{
 					found.Add(story);
 				}
@@ -145,8 +145,9 @@ namespace FeedServer
 		/// </summary>
 		public FeedStory FindNumber(string number)
 		{
-			FeedStory story = Stories.Find(s => s.Number == number);
-			return story ?? CompanyStories.Find(s => s.Number == number);
+			Predicate<FeedStory> match = delegate(FeedStory s) { return s.Number == number; };
+			FeedStory story = Stories.Find(match);
+			return (story != null) ? story : CompanyStories.Find(match);
 		}
 		#endregion
 	}

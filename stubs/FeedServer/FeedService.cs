@@ -144,7 +144,7 @@ namespace FeedServer
 			}
 			for (int id = 1; id <= count; id++)
 			{
-				string command = q["c" + id] ?? String.Empty;
+				string command = (q["c" + id] == null) ? String.Empty : q["c" + id];
 				string prefix = command.Split('_')[0] + id + "p";
 				string p1 = q[prefix + "1"], p2 = q[prefix + "2"], p3 = q[prefix + "3"], p4 = q[prefix + "4"];
 				int max;

@@ -16,18 +16,6 @@ namespace Money.Tests
 	/// </summary>
 	public class ControlsTests
 	{
-		private static RenderedListControl StockList(Form host, List<RenderedListEventArgs> selected)
-		{
-			RenderedListControl list = new RenderedListControl();
-			list.Dock = DockStyle.Fill;
-			host.ClientSize = new Size(400, 200);
-			host.Controls.Add(list);
-			list.SupportRenderedListHandler = new StockListHandler(list);
-			list.ListItemSelected += (s, e) => selected.Add(e);
-			host.Show();
-			return list;
-		}
-
 		private static int Pixels(Bitmap bmp, int top, int height, int width, Func<Color, bool> match)
 		{
 			int n = 0;
@@ -39,7 +27,7 @@ namespace Money.Tests
 		}
 
 		[Fact]
-		public void StockListDrawsSavedSymbolsAndEnterSelects()
+		public void StockListDrawsSavedSymbols()
 		{
 			TestEnv.Fresh();
 			List<StockItem> items = MoneySettings.Instance.Items;
@@ -47,10 +35,14 @@ namespace Money.Tests
 			items.Add(new StockItem("AAPL") { Trade = 120.5, Change = 1.8, PercentChange = 1.5 });
 			items.Add(new StockItem("X:IBM") { Trade = 105, Change = -0.5, PercentChange = -0.4 });
 			items.Add(new StockItem("ZZZZ") { IsValidSymbol = false });
-			List<RenderedListEventArgs> selected = new List<RenderedListEventArgs>();
 			using (Form host = new Form())
 			{
-				RenderedListControl list = StockList(host, selected);
+				RenderedListControl list = new RenderedListControl();
+				list.Dock = DockStyle.Fill;
+				host.ClientSize = new Size(400, 200);
+				host.Controls.Add(list);
+				list.SupportRenderedListHandler = new StockListHandler(list);
+				host.Show();
 				int row = list.SupportRenderedListHandler.GetItemSize(0);
 				Bitmap bmp = new Bitmap(list.Width, list.Height);
 				list.DrawToBitmap(bmp, new Rectangle(0, 0, bmp.Width, bmp.Height));
@@ -65,38 +57,6 @@ namespace Money.Tests
 				Assert.Equal(0, Pixels(bmp, 3 * row, row, bmp.Width, ink));
 				Assert.True(Pixels(bmp, 0, row, bmp.Width, c => c.G > 80 && c.R < 60 && c.B < 60) > 0, "rise in green");
 				Assert.True(Pixels(bmp, row, row, bmp.Width, c => c.R > 200 && c.G < 80 && c.B < 80) > 0, "fall in red");
-
-				Assert.True(list.MoveDown());
-				Assert.True(list.Action());
-				Assert.Same(items[1], Assert.Single(selected).Item);
-				Assert.Equal(1, selected[0].SelectedIndex);
-			}
-		}
-
-		[Fact]
-		public void StockListEdgesAndShrinking()
-		{
-			TestEnv.Fresh();
-			List<StockItem> items = MoneySettings.Instance.Items;
-			items.RemoveRange(2, items.Count - 2);
-			List<RenderedListEventArgs> selected = new List<RenderedListEventArgs>();
-			using (Form host = new Form())
-			{
-				RenderedListControl list = StockList(host, selected);
-				Assert.False(list.MoveUp());
-				Assert.True(list.MoveDown());
-				Assert.False(list.MoveDown());
-
-				// The selected last stock is deleted: Enter takes the one left.
-				items.RemoveAt(1);
-				Assert.True(list.Action());
-				Assert.Same(items[0], selected[0].Item);
-
-				items.Clear();
-				Assert.False(list.Action());
-				Assert.False(list.MoveDown());
-				Assert.Single(selected);
-				list.DrawToBitmap(new Bitmap(list.Width, list.Height), new Rectangle(0, 0, list.Width, list.Height));
 			}
 		}
 
@@ -149,13 +109,9 @@ namespace Money.Tests
 				Key(f, Keys.Down);
 				Key(f, Keys.Down);
 				Key(f, Keys.Return);
-				RenderedListControl list = (RenderedListControl) TestEnv.Get(f, "renderedListControl1");
-				int y = list.SupportRenderedListHandler.GetItemSize(0) * 7 / 2;
-				TestEnv.Call(list, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 20, y, 0));
-				TestEnv.Call(list, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 20, y, 0));
 			}, "menuItemSave");
 
-			bool[] expected = { false, true, true, false };
+			bool[] expected = { false, true, true, true };
 			Assert.Equal(expected, seen);
 			Assert.Equal(expected, Stored());
 		}

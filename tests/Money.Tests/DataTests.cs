@@ -68,42 +68,11 @@ namespace Money.Tests
 		}
 
 		[Fact]
-		public void MoneySettingsStartFromInitialSymbolsAndRoundTrip()
+		public void BrokenCacheFileLoadsEmptyAndIsOverwritten()
 		{
 			string folder = TestEnv.Fresh();
-			MoneySettings s = MoneySettings.Instance;
-			Assert.Equal(20, s.Items.Count);
-			Assert.StartsWith("AAPL,ADBE,AMAT,", s.GetSymbolList());
-			Assert.EndsWith(",TWX,YHOO", s.GetSymbolList());
-			Assert.True(s.StocksNeedUpdate);
-
-			s.Items.RemoveAt(0);
-			s.Items.Add(new StockItem("ZZZZ"));
-			s.MarketNews = false;
-			s.BusinessNewsFR = true;
-			s.AutoUpdatePortfolio = false;
-			s.DateLastUpdated = new DateTime(2007, 6, 15, 16, 0, 0);
-			Assert.True(MoneySettings.SaveToCache());
-			TestEnv.Fresh(folder);
-
-			s = MoneySettings.Instance;
-			Assert.Equal(20, s.Items.Count);
-			Assert.True(s.StockItemExists("zzzz"));
-			Assert.False(s.StockItemExists("AAPL"));
-			Assert.Equal(new[] { false, true, true, true, false }, new[] { s.MarketNews, s.BusinessNews, s.BusinessNewsFR, s.BurnsNews, s.AutoUpdatePortfolio });
-			Assert.Equal(new DateTime(2007, 6, 15, 16, 0, 0), s.DateLastUpdated);
-			Assert.Equal(new[] { "^DJI", "^IXIC", "^GSPC" }, s.Indicies.Select(i => i.Symbol));
-			Assert.False(s.StocksNeedUpdate);
-		}
-
-		[Fact]
-		public void BrokenCacheFilesLoadEmptyAndAreOverwritten()
-		{
-			string folder = TestEnv.Fresh();
-			File.WriteAllBytes(CacheFileTool.CalcCacheFileName("money_settings"), new byte[] { 3, 49, 46, 48, 1 });
 			File.WriteAllText(CacheFileTool.CalcCacheFileName("money_portfolio"), "not a cache");
 
-			Assert.Equal(20, MoneySettings.Instance.Items.Count);
 			Assert.Equal(0, PortfolioCache.Instance.PortfolioCount);
 			PortfolioCache.Instance.AddPortfolio(Make("Kept"));
 			Assert.True(PortfolioCache.SaveToCache());

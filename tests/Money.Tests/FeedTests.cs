@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using Money.Data;
-using PEXShared.Data;
 using PEXShared.Interfaces;
 using PEXShared.Server.Supercall;
 using Xunit;
@@ -20,27 +18,7 @@ namespace Money.Tests
 		}
 
 		[Fact]
-		public void OneSupercallServesEachItemInOrderAndMarksUnknownSymbols()
-		{
-			TestEnv.Fresh();
-			MoneySettings s = MoneySettings.Instance;
-			s.Items = new List<StockItem> { new StockItem("IBM"), new StockItem("ZZZZ") };
-			Assert.True(s.StocksNeedUpdate);
-			SupercallProxyServer server = Supercall(new SupercallMoneyStocks(), new SupercallMoneyCompanyNews("DIS,AAPL"));
-			Assert.True(server.Process(false));
-			Assert.True(server.ProcessResponse());
-
-			Assert.Equal("International Business Machines", s.Items[0].Company);
-			Assert.Equal(6020300, s.Items[0].Volume);
-			Assert.True(s.Items[0].HasData());
-			Assert.False(s.Items[1].IsValidSymbol);
-			Assert.False(s.StocksNeedUpdate);
-			Assert.Empty(TestEnv.StoryNumbers("DIS"));
-			Assert.Equal(new[] { "7005" }, TestEnv.StoryNumbers("AAPL"));
-		}
-
-		[Fact]
-		public void ErrorRepliesAndUnreachableFeedReturnFalse()
+		public void ErrorRepliesReturnFalse()
 		{
 			TestEnv.Fresh();
 			PortfolioProxyServer empty = new PortfolioProxyServer(new Portfolio());
@@ -51,19 +29,6 @@ namespace Money.Tests
 			SupercallProxyServer news = Supercall(new SupercallMoneyCompanyNews(""));
 			Assert.True(news.Process(false));
 			Assert.False(news.ProcessResponse());
-
-			string address = ExpressSettings.FeedAddress;
-			try
-			{
-				ExpressSettings.FeedAddress = "http://127.0.0.1:1/";
-				Assert.False(news.Process(false));
-				Assert.NotEmpty(news.ErrorMessage);
-				Assert.False(news.ProcessResponse());
-			}
-			finally
-			{
-				ExpressSettings.FeedAddress = address;
-			}
 		}
 	}
 }

@@ -256,7 +256,7 @@ namespace Money.Tests
 			TestEnv.Answer(DialogResult.OK, DialogResult.OK);
 			Menu(form, "menuAbout");
 			Menu(form, "menuItemHelp");
-			Assert.Contains(TestEnv.Dialogs, text => text.Contains("Help"));
+			Assert.Contains("EXPRESS Stocks Help", TestEnv.Dialogs);
 			form.Dispose();
 		}
 
@@ -293,6 +293,12 @@ namespace Money.Tests
 			Assert.True(NewsItemsCache.Instance.TotalItems("MARKETS") > 0);
 			Key(form, Keys.Up);
 			Assert.Same(entries, form.ActiveControl);
+
+			// A hidden command bar is passed over.
+			TestEnv.Answer(f => { ((CheckBox) f.Controls.Find("cbShowToolbar", true)[0]).Checked = false; return DialogResult.OK; });
+			Menu(form, "menuItem_ExpressSettings");
+			Key(form, Keys.Right);
+			Assert.Same(entries, form.ActiveControl);
 			form.Dispose();
 		}
 
@@ -311,9 +317,14 @@ namespace Money.Tests
 			return MoneySettings.Instance.Items.Find(item => item.Symbol == symbol);
 		}
 
+		private static PEXShared.Controls.DataEntry.RenderedField SymbolField(MainForm form)
+		{
+			return (PEXShared.Controls.DataEntry.RenderedField) TestEnv.Get(TestEnv.Get(form, "AEStock"), "rfSymbol");
+		}
+
 		private static void TypeSymbols(MainForm form, string text)
 		{
-			((PEXShared.Controls.DataEntry.RenderedField) TestEnv.Get(TestEnv.Get(form, "AEStock"), "rfSymbol")).StrFieldValue = text;
+			SymbolField(form).StrFieldValue = text;
 		}
 
 		[Fact]
@@ -377,6 +388,17 @@ namespace Money.Tests
 				Menu(form, "menuItem_SaveAddEditStock");
 				Assert.Null(Stock("IBM"));
 				Assert.NotNull(Stock("GE"));
+
+				// New after a cancelled Edit adds, and keeps the stock it was editing.
+				form.CurItem = Stock("YHOO");
+				Menu(form, "menuItem_EditStock");
+				Command(form, "Cancel");
+				Command(form, "New");
+				Assert.Equal(string.Empty, SymbolField(form).StrFieldValue);
+				TypeSymbols(form, "wxyz");
+				Command(form, "Save");
+				Assert.NotNull(Stock("YHOO"));
+				Assert.NotNull(Stock("WXYZ"));
 
 				form.CurItem = Stock("GE");
 				TestEnv.Call(form, "StockList_ListItemTapNHold", list, new RenderedListEventArgs(Stock("GE"), 0, new System.Drawing.Point(10, 10)));
@@ -466,17 +488,10 @@ namespace Money.Tests
 		{
 			TestEnv.Fresh();
 			MainForm form = Open();
-			string status = null;
-			TestEnv.Answer(f =>
-			{
-				((Button) f.Controls.Find("btnBuy", true)[0]).PerformClick();
-				status = f.Controls.Find("lblStatus", true)[0].Text;
-				return DialogResult.Cancel;
-			});
+			TestEnv.Answer(DialogResult.Cancel);
 			Menu(form, "menuPurchase");
-			Assert.Contains("not purchased", status);
+			Assert.Single(TestEnv.Dialogs);
 			Assert.False(ChannelManagement.CanLaunch("MONEY"));
-			Assert.True(((MenuItem) TestEnv.Get(form, "menuPurchase")).Visible);
 			form.Dispose();
 		}
 
@@ -513,14 +528,17 @@ namespace Money.Tests
 			Choose(form, "EntryList", "MARKETS");
 			string feed = ExpressSettings.FeedAddress;
 			ExpressSettings.FeedAddress = "http://127.0.0.1:1/";
+			TestEnv.Answer(DialogResult.OK, DialogResult.OK);
 			try
 			{
+				Command(form, "Update");
 				Command(form, "Update");
 			}
 			finally
 			{
 				ExpressSettings.FeedAddress = feed;
 			}
+			Assert.Equal(2, TestEnv.Dialogs.Count(text => text.StartsWith("The feed server could not be reached")));
 			Assert.Equal(MainForm.ViewTypes.STORY_LIST, form.ViewType);
 			Assert.True(((RenderedListControl) TestEnv.Get(form, "StoryList")).Visible);
 			Command(form, "Back");

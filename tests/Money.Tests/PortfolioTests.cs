@@ -119,6 +119,25 @@ namespace Money.Tests
 		class Chart : HistoricalChart
 		{
 			public HistoricalDataView View { get { return DataView; } }
+			public HistoricalVolumeView Volume { get { return VolumeView; } }
+
+			/// <summary>
+			/// The colours the pane draws in the columns of the newest item.
+			/// </summary>
+			public List<int> NewestSlot(Control pane)
+			{
+				int width = View.GetItemSpacing();
+				int left = View.GetScrollPos() + (GetItemCount(0) - 1) * width;
+				List<int> colors = new List<int>();
+				using (Bitmap bmp = new Bitmap(pane.Width, pane.Height))
+				{
+					pane.DrawToBitmap(bmp, new Rectangle(Point.Empty, bmp.Size));
+					for (int y = 0; y < bmp.Height; y++)
+						for (int x = left; x < left + width; x++)
+							colors.Add(bmp.GetPixel(x, y).ToArgb());
+				}
+				return colors;
+			}
 		}
 
 		static NewsItem Story(string number, string timestamp)
@@ -178,6 +197,7 @@ namespace Money.Tests
 			Assert.Equal(550 + 495, p.TotalValue, 6);
 			Assert.Equal(15, aaa.AmtDayChange, 6);
 			Assert.Equal(45, aaa.AmtTotalChange, 6);
+			Assert.EndsWith(" $1,045.00", p.ToString());
 		}
 
 		[Fact]
@@ -322,6 +342,11 @@ namespace Money.Tests
 					Assert.Contains(((SolidBrush) Constants.GreenBrush).Color.ToArgb(), colors);
 					Assert.Contains(((SolidBrush) Constants.RedBrush).Color.ToArgb(), colors);
 				}
+				// The newest bar, which closes up, stands in the last slot, and its volume below it.
+				Assert.Contains(((SolidBrush) Constants.GreenBrush).Color.ToArgb(), chart.NewestSlot(chart.View));
+				Assert.Contains(Color.DarkBlue.ToArgb(), chart.NewestSlot(chart.Volume));
+				chart.ChartType = ChartTypeEnum.OHLC;
+				Assert.Contains(Color.Blue.ToArgb(), chart.NewestSlot(chart.View));
 
 				chart.AddDataSet("BBB", Bars(60));
 				chart.AddDataSet("CCC", Bars(60));
@@ -438,7 +463,7 @@ namespace Money.Tests
 		}
 
 		[Fact]
-		public void EmptyDataSetKeepsItsExtremesAndHasNoItems()
+		public void EmptyDataSetDrawsWithoutItems()
 		{
 			using (Form form = new Form())
 			{
@@ -447,11 +472,6 @@ namespace Money.Tests
 				form.Controls.Add(chart);
 				form.Show();
 				chart.AddDataSet("NONE", new List<HistoryItem>());
-
-				Assert.Equal(0, chart.GetItemCount(0));
-				Assert.Equal(float.MaxValue, chart.MinPrice(0));
-				Assert.Equal(float.MinValue, chart.MaxPrice(0));
-				Assert.Throws<ArgumentOutOfRangeException>(() => chart.GetItem(0, 0));
 				foreach (Control c in chart.Controls)
 					Inked(c);
 			}

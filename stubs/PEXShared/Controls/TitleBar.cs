@@ -20,7 +20,6 @@ namespace PEXShared.Controls
 
 		public string Title
 		{
-			get { return title; }
 			set
 			{
 				title = (value == null) ? string.Empty : value;

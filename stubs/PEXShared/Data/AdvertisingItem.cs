@@ -1,7 +1,6 @@
 // Stand-in for an ad of the suite's advertising service. With no ad service the only items are the
-// ones the program makes itself (the banner's update line): they have no ad to open.
+// ones the program makes itself (the banner's update line): they have no ad to open or count.
 using PEXShared.Interfaces;
-using PEXShared.util.logging;
 
 namespace PEXShared.Data
 {
@@ -10,8 +9,6 @@ namespace PEXShared.Data
 	/// </summary>
 	public class AdvertisingItem : ISupportGetTickerText
 	{
-		private static Logger logger = LogManager.getLogManager().getLogger("PEXShared");
-
 		/// <summary>
 		/// The text shown for the ad.
 		/// </summary>
@@ -28,16 +25,14 @@ namespace PEXShared.Data
 		/// </summary>
 		public void Action(out bool bActioned)
 		{
-			logger.info("AdvertisingItem.Action " + adText);
 			bActioned = false;
 		}
 
 		/// <summary>
-		/// Counts one showing of the ad.
+		/// Counts one showing of the ad: there is no ad service to count it for.
 		/// </summary>
 		public void Impression()
 		{
-			AdvertisingCache.CountImpression(adText ?? string.Empty);
 		}
 	}
 }

@@ -6,7 +6,8 @@ using System.Text;
 namespace PEXShared.Data
 {
 	/// <summary>
-	/// Raised after ExpressSettings.Language changes.
+	/// Raised after the language of the text changes; ExpressSettings.Language is only read from
+	/// its settings file, so nothing raises it while the program runs.
 	/// </summary>
 	public delegate void LocaleChangedHandler();
 
@@ -25,14 +26,9 @@ namespace PEXShared.Data
 		protected string resourceProject = string.Empty;
 		private Dictionary<string, string> Entries = new Dictionary<string, string>();
 
+#pragma warning disable 67
 		public static event LocaleChangedHandler LocaleChanged;
-
-		internal static void OnLocaleChanged()
-		{
-			LocaleChangedHandler handler = LocaleChanged;
-			if (handler != null)
-				handler();
-		}
+#pragma warning restore 67
 
 		/// <summary>
 		/// Loads the entries of language, or of DefaultLanguage when language has none.

@@ -99,19 +99,11 @@ namespace PEXShared.Data
 		}
 
 		/// <summary>
-		/// Language of the text resources, such as "en". A change raises BaseStrings.LocaleChanged.
+		/// Language of the text resources, such as "en".
 		/// </summary>
 		public static string Language
 		{
 			get { return Instance.language; }
-			set
-			{
-				if (value != Instance.language)
-				{
-					Instance.language = value;
-					BaseStrings.OnLocaleChanged();
-				}
-			}
 		}
 
 		public static bool ShowToolbar
@@ -129,7 +121,6 @@ namespace PEXShared.Data
 		public static bool ShowMoneyAds
 		{
 			get { return Instance.showMoneyAds; }
-			set { Instance.showMoneyAds = value; }
 		}
 
 		/// <summary>

@@ -21,7 +21,8 @@ namespace PEXShared.Forms
 		/// </summary>
 		public static void ShowPexAboutForm(Form owner)
 		{
-			AssemblyName name = (Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly()).GetName();
+			Assembly program = Assembly.GetEntryAssembly();
+			AssemblyName name = ((program != null) ? program : Assembly.GetExecutingAssembly()).GetName();
 			using ( Form form = new Form() )
 			{
 				InitDialog(form, SharedStrings.AboutExpress, new Size(280, 150));

@@ -8,8 +8,20 @@ namespace PEXShared.Handler_Support
 	/// </summary>
 	public class StoryHandler : ISupportStoryViewer
 	{
-		public CategoryItem Category { get; set; }
-		public NewsItem Story { get; set; }
+		private CategoryItem category;
+		private NewsItem story;
+
+		public CategoryItem Category
+		{
+			get { return category; }
+			set { category = value; }
+		}
+
+		public NewsItem Story
+		{
+			get { return story; }
+			set { story = value; }
+		}
 
 		/// <summary>
 		/// The story's date as the screens show it, or the feed's timestamp text when it is not a

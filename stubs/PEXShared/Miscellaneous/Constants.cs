@@ -50,8 +50,8 @@ namespace PEXShared.Miscellaneous
 
 		#region String formats
 		/// <summary>
-		/// One line, centred vertically and cut with an ellipsis; the second one also centred
-		/// across. Shared by the controls' painting: never change them.
+		/// One line, centred vertically and cut with an ellipsis, hiding a menu text's '&'; the
+		/// second one also centred across. Shared by the controls' painting: never change them.
 		/// </summary>
 		internal static readonly StringFormat LineFormat = NewLineFormat(StringAlignment.Near);
 		internal static readonly StringFormat CenteredLineFormat = NewLineFormat(StringAlignment.Center);
@@ -62,6 +62,7 @@ namespace PEXShared.Miscellaneous
 			sf.Alignment = alignment;
 			sf.LineAlignment = StringAlignment.Center;
 			sf.Trimming = StringTrimming.EllipsisCharacter;
+			sf.HotkeyPrefix = System.Drawing.Text.HotkeyPrefix.Hide;
 			return sf;
 		}
 		#endregion

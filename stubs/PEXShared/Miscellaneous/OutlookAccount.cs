@@ -7,12 +7,17 @@ namespace PEXShared.Miscellaneous
 	/// </summary>
 	public class OutlookAccount
 	{
+		private string name;
+
 		public OutlookAccount(string name)
 		{
-			Name = name;
+			this.name = name;
 		}
 
-		public string Name { get; private set; }
+		public string Name
+		{
+			get { return name; }
+		}
 
 		public override string ToString()
 		{

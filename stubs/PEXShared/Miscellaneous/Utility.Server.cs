@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Windows.Forms;
 
 using PEXShared.Data;
@@ -16,7 +17,7 @@ namespace PEXShared.Miscellaneous
 		/// </summary>
 		public static void HandleInvalidLogin(string token, ProxyServerBase proxyServer)
 		{
-			string message = (token ?? String.Empty).Trim();
+			string message = (token == null) ? String.Empty : token.Trim();
 			if (message.StartsWith("error"))
 			{
 				message = message.Substring(5).TrimStart(':', '-', ' ');
@@ -31,7 +32,7 @@ namespace PEXShared.Miscellaneous
 			}
 			Logger.global.severe("Feed error: " + message);
 
-			if (proxyServer != null && proxyServer.ShowErrors && Application.MessageLoop)
+			if (proxyServer != null && proxyServer.ShowErrors && SynchronizationContext.Current is WindowsFormsSynchronizationContext)
 			{
 				MessageBox.Show(message, SharedStrings.AppName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 			}

@@ -73,7 +73,7 @@ namespace PEXShared.Miscellaneous
 				foreach ( string part in names.Split(',') )
 				{
 					string name = part.Trim();
-					if ( name.Length > 0 && !accounts.Exists(a => a.Name == name) )
+					if ( name.Length > 0 && !accounts.Exists(delegate(OutlookAccount a) { return a.Name == name; }) )
 					{
 						accounts.Add(new OutlookAccount(name));
 					}
@@ -137,11 +137,12 @@ namespace PEXShared.Miscellaneous
 
 		#region help
 		/// <summary>
-		/// Shows the text of a help page from the Help folder beside the program, in a dialog.
+		/// Shows the text of a help page from the Help folder beside the program (and this library),
+		/// in a dialog.
 		/// </summary>
 		public static void ShowHelp(string page)
 		{
-			string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Help", page);
+			string path = Path.Combine(Path.GetDirectoryName(typeof(Utility).Assembly.Location), "Help", page);
 			if ( !File.Exists(path) )
 			{
 				MessageBox.Show(path, SharedStrings.Help);

@@ -29,8 +29,7 @@ namespace PEXShared.Server
 		/// </summary>
 		public NewsItem FullStoryItem
 		{
-			get { return bImage ? null : Item; }
-			set { Item = value; bImage = false; }
+			set { item = value; bImage = false; }
 		}
 
 		/// <summary>
@@ -38,14 +37,16 @@ namespace PEXShared.Server
 		/// </summary>
 		public NewsItem ImageItem
 		{
-			get { return bImage ? Item : null; }
-			set { Item = value; bImage = true; }
+			set { item = value; bImage = true; }
 		}
 
 		/// <summary>
 		/// The story this request works on.
 		/// </summary>
-		public NewsItem Item { get; private set; }
+		public NewsItem Item
+		{
+			get { return item; }
+		}
 		#endregion
 
 		#region Overrides
@@ -112,6 +113,7 @@ namespace PEXShared.Server
 		protected const string Delimiter = "!@~";
 		protected const string FullStoryCommand = "n_full";
 		protected const string ImageCommand = "n_img";
+		private NewsItem item;
 		private bool bImage;
 		#endregion
 	}

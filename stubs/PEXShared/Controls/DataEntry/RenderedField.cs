@@ -26,7 +26,6 @@ namespace PEXShared.Controls.DataEntry
 		/// </summary>
 		public bool Required
 		{
-			get { return required; }
 			set
 			{
 				required = value;

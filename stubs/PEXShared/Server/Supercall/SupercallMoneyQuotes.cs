@@ -65,7 +65,7 @@ namespace PEXShared.Server.Supercall
 				// The "quote" token in front of each record.
 				psBase.ParseToken(dataStream);
 				StockItem stock = new StockItem(dataStream, psBase);
-				int index = stocks.FindIndex(s => String.Equals(s.Symbol, stock.Symbol, StringComparison.OrdinalIgnoreCase));
+				int index = stocks.FindIndex(delegate(StockItem s) { return String.Equals(s.Symbol, stock.Symbol, StringComparison.OrdinalIgnoreCase); });
 				if (index >= 0)
 				{
 					stocks[index] = stock;

@@ -1,4 +1,6 @@
-namespace PEXShared.Server.Supercall
+using PEXShared.Server.Supercall;
+
+namespace PEXShared.Server.Uclick
 {
 	/// <summary>
 	/// Story summaries of the Burns columns category BURNS.
