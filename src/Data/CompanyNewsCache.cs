@@ -82,7 +82,7 @@ namespace Money.Data
 				Logger.global.info("CompanyNewsCache.InternalSaveToCache()");
 				CacheFileTool cft = new CacheFileTool(CacheFileTool.CalcCacheFileName("money_companynews"));
 				bRet = cft.Save(this);
-				bDirty = false;
+				bDirty = !bRet;
 			}
 			return bRet;
 		}

@@ -133,6 +133,7 @@ namespace Money.Data
 				}
 			}
 			g.DrawString(Strings.TwentyMinDelay, Constants.FontBold, Constants.BlackBrush, new Rectangle(x, rc.Top, rc.Width - x, rc.Height), format);
+			format.Dispose();
 		}
 
 		/// <summary>
@@ -165,16 +166,16 @@ namespace Money.Data
 					int nWidth = GetTickerStringSize(g).ToSize().Width;
 
 					_TickerImage = new Bitmap(nWidth, height);
-					// The Graphics object from FromImage is not disposed here.
-					DrawTicker(Graphics.FromImage(_TickerImage), new Rectangle(0, 0, nWidth, height));
+					using (Graphics gImage = Graphics.FromImage(_TickerImage))
+						DrawTicker(gImage, new Rectangle(0, 0, nWidth, height));
 					TickerXOffset = 0;
 				}
 				TickerXOffset += 4;
 				image = _TickerImage;
 			}
 
-			// Read outside the lock, so it can race with ResetTickerImage.
-			if (TickerXOffset > _TickerImage.Width)
+			// Uses the image taken under the lock, which a ResetTickerImage since then leaves alone.
+			if (TickerXOffset > image.Width)
 				TickerXOffset = 0;
 
 			return image;
@@ -306,9 +307,8 @@ namespace Money.Data
 				while (n < Transactions.Count)
 				{
 					TransactionItem t = Transactions[n];
-					// Compares with the Symbol property, so cash transactions with an empty symbol
-					// do not match "$$CASH".
-					if (t.Symbol.Equals(position.Symbol))
+					// Cash transactions with an empty symbol belong to "$$CASH", as in AddTransaction.
+					if ((t.Symbol.Equals(string.Empty) ? "$$CASH" : t.Symbol).Equals(position.Symbol))
 						Transactions.RemoveAt(n);
 					else
 						n++;
@@ -324,7 +324,7 @@ namespace Money.Data
 			{
 				foreach(Position position in Positions)
 				{
-					if (position.Symbol.Equals(item.Symbol))
+					if (position.Symbol.Equals(item.Symbol.Equals(string.Empty) ? "$$CASH" : item.Symbol))
 					{
 						position.RemoveTransaction(item);
 						PortfolioCache.Instance.SetDirty();
@@ -454,10 +454,12 @@ namespace Money.Data
 				if (server.ProcessResponse())
 				{
 					// Queues the next run in 10000 ms only after a good response. An error
-					// response ends the polling while IsStreaming stays true.
+					// response ends the polling, and StartStreaming can start it again.
 					nStreamingID = TaskManager.AddTask(new TaskManager.TaskCallback(UpdateNow), 10000, true, "Portfolio.UpdateNow");
 					PortfolioCache.Instance.OnPortfolioChanged(this);
 				}
+				else
+					StopStreaming();
 			}
 		}
 		#endregion

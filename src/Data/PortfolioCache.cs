@@ -162,7 +162,7 @@ namespace Money.Data
 
 			try
 			{
-				// The backup is a copy of the last good file. It stays on disk if the save throws,
+				// The backup is a copy of the last good file. It stays on disk if the save fails,
 				// and the next load offers to restore it.
 				File.Delete(sBackupFile);
 				if (File.Exists(sFile))
@@ -177,9 +177,12 @@ namespace Money.Data
 				CacheFileTool tool = new CacheFileTool(sFile);
 				bRetVal = tool.Save(this);
 
-				// Reached even when Save returns false. The backup is removed unless Save throws.
-				bDirty = false;
-				File.Delete(sBackupFile);
+				// The backup is removed only after a good save, so a failed one leaves it to restore.
+				if (bRetVal)
+				{
+					bDirty = false;
+					File.Delete(sBackupFile);
+				}
 			}
 			catch
 			{

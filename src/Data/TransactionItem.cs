@@ -60,12 +60,19 @@ namespace Money.Data
 		#endregion
 
 		#region Public Properties
+		private static long lastTxnID = 0;
+		private static object csTxnID = new object();
 		public static long NextTxnID
 		{
 			get
 			{
-				// Uses the clock ticks, so two calls within the same tick return the same ID.
-				return DateTime.Now.Ticks;
+				// Uses the clock ticks, but always moves past the last ID given, so two calls
+				// within the same tick still return different IDs.
+				lock (csTxnID)
+				{
+					lastTxnID = Math.Max(lastTxnID + 1, DateTime.Now.Ticks);
+					return lastTxnID;
+				}
 			}
 		}
 
@@ -119,8 +126,6 @@ namespace Money.Data
 				{
 					case TransactionType.Buy:
 					case TransactionType.SharesIn:
-					// BuyToCover counts as a buy lot, so CanSell will sell against it.
-					case TransactionType.BuyToCover:
 						return true;
 				}
 				return false;

@@ -1732,6 +1732,7 @@ namespace Money.Forms
                 ImageViewerForm ivf = new ImageViewerForm(this);
                 ivf.Image = bkImage;
                 ivf.ShowDialog();
+                ivf.Dispose();
                 this.Activate();
             }
         }

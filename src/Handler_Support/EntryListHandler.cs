@@ -124,6 +124,7 @@ namespace Money.Handler_Support
 
 				Utility.DrawImageTransparent(g, icon, Configuration.ScaleX(2), y);
 				imgwidth = icon.Width;
+				icon.Dispose();
 			}
 
 			// Only feeds with stories show "(unread/total)"; a feed with no unread stories
@@ -148,6 +149,7 @@ namespace Money.Handler_Support
 
 			g.DrawString(Title, font, Constants.BlackBrush, rc, sfFar);
 			g.DrawLine(Constants.SeparatorLinePen,0,rc.Bottom - 1,rc.Right,rc.Bottom - 1);
+			sfFar.Dispose();
 		}
 	}
 }

@@ -59,7 +59,8 @@ namespace Money.Handler_Support {
                 // The name check means switching back to a portfolio already requested queues no
                 // second news task, even if the first has not finished.
                 if( reqCompanNews.Contains(_Portfolio.Name) == false ) {
-                    TaskManager.AddTask(new TaskManager.TaskCallback(RequestCompanyNews), 0.0, "RequestCompanyNews");
+                    Portfolio portfolio = _Portfolio;
+                    TaskManager.AddTask(new TaskManager.TaskCallback(delegate { RequestCompanyNews(portfolio); }), 0.0, "RequestCompanyNews");
                     reqCompanNews.Add(_Portfolio.Name);
                 }
             }
@@ -80,10 +81,10 @@ namespace Money.Handler_Support {
         // Methods;
         //
 
-        private void RequestCompanyNews() {
-            // Reads _Portfolio when the task runs, not when it was queued, so if the active
-            // portfolio changes first the news and the received mark go to the newer one.
-            string symbols = _Portfolio.GetPositions();
+        private void RequestCompanyNews(Portfolio portfolio) {
+            // Takes the portfolio that was active when the task was queued, so switching again
+            // before it runs still fetches and marks that portfolio's news.
+            string symbols = portfolio.GetPositions();
 
             SupercallProxyServer server = new SupercallProxyServer();
             server.Items.Add(new SupercallMoneyCompanyNews(symbols));
@@ -91,7 +92,7 @@ namespace Money.Handler_Support {
             server.ProcessResponse();
             // Marked received only after the response is processed, so NewsReceived never reports
             // true for a request still under way.
-            rcvdCompanNews.Add(_Portfolio.Name);
+            rcvdCompanNews.Add(portfolio.Name);
         }
 
         public override object GetSelectedItem() {

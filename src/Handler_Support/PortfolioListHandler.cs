@@ -67,6 +67,7 @@ internal class PortfolioListHandler : BaseListHandler
 			format.Alignment = StringAlignment.Far;
 			g.DrawString(value.ToString("C"),Constants.FontBold,Constants.BlackBrush,rc,format);
 		}
+		format.Dispose();
 
 		if ( Summary == false )
 		{

@@ -142,6 +142,8 @@ namespace Money.UserControls
 
 			rcEditStock.CustomFormActivateItem += new CustomFormActivateItem(CustomFormActivateItem);
 			rcEditStock.CustomFormChangeFocus += new CustomFormChangeFocus(CustomFormChangeFocus);
+
+			EditItem = editItem;
 		}
 
 		// Handles the activation of a item that requires customization

@@ -159,10 +159,11 @@ namespace Money.UserControls
 
 		public void RemoveAllBut(string symbol)
 		{
-			// Removes one non-matching set per pass until one is left; if the symbol is not
-			// present, the last set remaining is kept anyway.
+			// Removes one non-matching set per pass until one is left, or only sets of the symbol
+			// are left; if the symbol is not present, the last set remaining is kept anyway.
 			while (DataSets.Count > 1)
 			{
+				int nCount = DataSets.Count;
 				for (int n = 0; n < DataSets.Count; n++)
 				{
 					HistoryDataSet set = DataSets[n];
@@ -172,6 +173,8 @@ namespace Money.UserControls
 						break;
 					}
 				}
+				if (DataSets.Count == nCount)
+					break;
 			}
 			DataView.RefreshView();
 		}

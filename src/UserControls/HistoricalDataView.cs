@@ -313,6 +313,7 @@ namespace Money.UserControls
 				// every paint.
 				DataSetRect.Add( rectS );
 				g.DrawString( stoString, Constants.FontBold, bldBrush, rectS );
+				bldBrush.Dispose();
 				rectS.X += rectS.Width + 4;
 			}
 		}
@@ -358,6 +359,7 @@ namespace Money.UserControls
 				this.ClientRectangle.Width - 40, 
 				(int)( this.ClientRectangle.Height * 0.75 ) );
 			g.DrawString( lowStr, Constants.FontBold, Constants.BlackBrush, txtLoc, fmt );
+			fmt.Dispose();
 
 			int dataW = GetGridSpacing();
 
@@ -604,11 +606,11 @@ namespace Money.UserControls
 		{
 			if( offset < 0 )
 			{
-				// -1 means scroll to the end. Any other negative value is rejected and leaves
-				// xOffset unchanged.
+				// -1 means scroll to the end, or to the start when everything fits. Any other
+				// negative value is rejected and leaves xOffset unchanged.
 				if( offset == -1 )
 				{
-					xOffset = -( MaxWidth - this.ClientRectangle.Width );
+					xOffset = Math.Min( 0, -( MaxWidth - this.ClientRectangle.Width ) );
 					return true;
 				}
 				else

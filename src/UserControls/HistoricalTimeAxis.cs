@@ -86,7 +86,7 @@ namespace Money.UserControls {
                 attr.LineAlignment = StringAlignment.Center;
                 // Items are laid out left to right at nDataSpacing pixels each, starting from the
                 // scroll position, which can be negative when scrolled.
-                for( int i = 0; i < nCount - 1; i++ ) {
+                for( int i = 0; i < nCount; i++ ) {
                     // Stops once the next slot would run into the 40 pixel area kept for the right
                     // arrow.
                     if( nStartPos + nDataSpacing > this.ClientRectangle.Right - 40 ) {
@@ -112,6 +112,7 @@ namespace Money.UserControls {
                     }
                     nStartPos += nDataSpacing;
                 }
+                attr.Dispose();
             }
             if( memGraphics.CanDoubleBuffer() ) {
                 memGraphics.Render(e.Graphics);
@@ -125,7 +126,7 @@ namespace Money.UserControls {
                     g.DrawImage(leftArrow, 0, this.ClientRectangle.Height / 2 - leftArrow.Height / 2);
                 }
                 if( pPSI.CanScroll(1) && rightArrow != null ) {
-                    g.DrawImage(rightArrow, this.ClientRectangle.Right - rightArrow.Width, this.ClientRectangle.Height / 2 - leftArrow.Height / 2);
+                    g.DrawImage(rightArrow, this.ClientRectangle.Right - rightArrow.Width, this.ClientRectangle.Height / 2 - rightArrow.Height / 2);
                 }
             }
         }

@@ -157,10 +157,9 @@ namespace Money.UserControls
 				// becomes 5,500,000.
 				max += (int)(max * 0.10);
 
-				// This is integer division before the double conversion, so the scale is
-				// truncated, and a control shorter than max makes it 0, giving an infinite bar
-				// height.
-				maxvol = max/this.ClientRectangle.Height;
+				// Volume per pixel, kept as a fraction so that a max below the height still
+				// scales its bars; a max of 0 counts as 1, so volumes of 0 lie on the bottom.
+				maxvol = (double)Math.Max(max, 1)/this.ClientRectangle.Height;
 
 				DrawGrid(g,max);
 
@@ -211,12 +210,12 @@ namespace Money.UserControls
 			// grid line.
 			Rectangle rc = new Rectangle(r.Width - 40,this.ClientRectangle.Bottom - Constants.FontBoldHeight,40, Constants.FontBoldHeight);
 
-			// One grid line per font height; a height below the font height gives 0 lines and a
-			// divide-by-zero in the next step.
+			// One grid line per font height; a height below the font height gives 0 lines, and
+			// none is drawn.
 			nLines = this.ClientRectangle.Height / Constants.FontBoldHeight;
-			// maxvol/nLines is integer division and is converted to millions afterwards: 5,500,000
-			// over 10 lines gives a step of 0.55M.
-			granularity = maxvol/nLines;
+			// The step is converted to millions afterwards: 5,500,000 over 10 lines gives a step of
+			// 0.55M.
+			granularity = (double)maxvol/nLines;
 			granularity /= 1000000;
 			display = granularity;
 
@@ -226,13 +225,14 @@ namespace Money.UserControls
 				// The label is shifted up half a line to centre it on the grid line, then put back
 				// before moving to the next line.
 				rc.Y -= (Constants.FontBoldHeight / 2);
-				// With "F00" the millions are shown with no decimals, so small steps like 0.55
-				// round to "1M".
-				g.DrawString(display.ToString("F00", US) + "M", Constants.FontBold, Constants.BlackBrush, rc, sf);
+				// The millions are shown with up to one decimal, so small steps like 0.55 read
+				// "0.6M", "1.1M" and so on.
+				g.DrawString(display.ToString("0.#", US) + "M", Constants.FontBold, Constants.BlackBrush, rc, sf);
 				rc.Y += (Constants.FontBoldHeight / 2);
 				rc.Y -= Constants.FontBoldHeight;
 				display+=granularity;
 			}
+			sf.Dispose();
 
 			int Count = pPHI.GetItemCount(0);
 

@@ -406,6 +406,7 @@ namespace Money.UserControls
 			StoryItem si;
 			bool bSelected;
 			bool firstItem = false;
+			LastVisibleIndex = itmNdx - 1;
 
 			for (int i = 0; i < itmNdx; i++)
 			{
@@ -435,7 +436,7 @@ namespace Money.UserControls
 				rcItem.Y += si.Height;
 
 				// Painting stops once an item's top passes the bottom of the view. If the list
-				// ends first, LastVisibleIndex is left unchanged.
+				// ends first, LastVisibleIndex is the last item.
 				if (rcItem.Top > ClientRectangle.Bottom)
 				{
 					LastVisibleIndex = i;

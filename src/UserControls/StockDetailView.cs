@@ -110,9 +110,9 @@ namespace Money.UserControls
             if (this.AutoScrollPosition.Y != 0)
             {
                 int newval = Math.Abs(this.AutoScrollPosition.Y);
-                // Going back removes one pixel more than the client height; a negative result is
-                // clamped to the top.
-                newval -= (this.ClientRectangle.Height + 1);
+                // Going back removes the same page as MoveDown adds; a negative result is clamped
+                // to the top.
+                newval -= (this.ClientRectangle.Height - 1);
                 this.AutoScrollPosition = new Point(this.AutoScrollPosition.X, newval);
 
                 return true;

@@ -108,6 +108,7 @@ namespace Money.UserControls
 			if ( DrawLine )
 				g.DrawLine(Constants.BlackPen,4,rc.Bottom-1,rc.Width-4,rc.Bottom-1);
 
+			format.Dispose();
 			rcItem = rc;
 		}
 	}

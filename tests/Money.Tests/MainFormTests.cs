@@ -400,6 +400,12 @@ namespace Money.Tests
 				Assert.NotNull(Stock("YHOO"));
 				Assert.NotNull(Stock("WXYZ"));
 
+				// A control made for a stock edits it: Save replaces it, not adds another.
+				Money.UserControls.AddEditStock edit = new Money.UserControls.AddEditStock(Stock("YHOO"));
+				Assert.True(edit.Validate(false));
+				edit.Save();
+				Assert.Single(MoneySettings.Instance.Items, item => item.Symbol == "YHOO");
+
 				form.CurItem = Stock("GE");
 				TestEnv.Call(form, "StockList_ListItemTapNHold", list, new RenderedListEventArgs(Stock("GE"), 0, new System.Drawing.Point(10, 10)));
 				RenderedListControl popup = (RenderedListControl) TestEnv.Get(form, "rlMenu");

@@ -175,13 +175,21 @@ namespace Money.Tests
 			Assert.True(p.RemovePosition(aaa));
 			Assert.Empty(p.AllPositions);
 			Assert.Empty(p.AllTransactions);
+
+			// IDs taken in quick succession differ.
+			long[] ids = new long[100];
+			for (int n = 0; n < ids.Length; n++)
+				ids[n] = TransactionItem.NextTxnID;
+			Assert.Equal(ids.Length, ids.Distinct().Count());
 		}
 
 		[Fact]
 		public void SmallPortfolioValues()
 		{
+			TestEnv.Fresh();
 			Portfolio p = new Portfolio();
-			p.AddTransaction(Txn(Kind.CashIn, "", 0, 0, 0, 1000));
+			TransactionItem cashIn = Txn(Kind.CashIn, "", 0, 0, 0, 1000);
+			p.AddTransaction(cashIn);
 			p.AddTransaction(Txn(Kind.Buy, "AAA", 10, 50, 5));
 			StockItem quote = new StockItem("AAA");
 			quote.Trade = 55;
@@ -198,6 +206,10 @@ namespace Money.Tests
 			Assert.Equal(15, aaa.AmtDayChange, 6);
 			Assert.Equal(45, aaa.AmtTotalChange, 6);
 			Assert.EndsWith(" $1,045.00", p.ToString());
+
+			Assert.True(p.RemoveTransaction(cashIn));
+			Assert.Null(p.FindPosition("$$CASH").GetTransactionByID(cashIn.TxnID));
+			Assert.Equal(-505, p.AvailableCash, 6);
 		}
 
 		[Fact]
@@ -205,13 +217,17 @@ namespace Money.Tests
 		{
 			TestEnv.Fresh();
 			Portfolio p = new Portfolio();
-			p.AddTransaction(Txn(Kind.CashIn, "", 0, 0, 0, 1500));
-			p.AddTransaction(Txn(Kind.Buy, "IBM", 10, 100, 0));
 			ManualResetEvent changed = new ManualResetEvent(false);
 			PortfolioChanged handler = sender => { if (sender == p) changed.Set(); };
 			PortfolioCache.Instance.PortfolioChanged += handler;
 			try
 			{
+				// With no positions the feed answers an error, which ends the streaming; once the
+				// portfolio has positions it starts again.
+				p.StartStreaming();
+				TestEnv.PumpUntil(() => !p.IsStreaming);
+				p.AddTransaction(Txn(Kind.CashIn, "", 0, 0, 0, 1500));
+				p.AddTransaction(Txn(Kind.Buy, "IBM", 10, 100, 0));
 				p.StartStreaming();
 				Assert.True(p.IsStreaming);
 				Assert.True(changed.WaitOne(20000), "no PortfolioChanged");
@@ -345,19 +361,35 @@ namespace Money.Tests
 				// The newest bar, which closes up, stands in the last slot, and its volume below it.
 				Assert.Contains(((SolidBrush) Constants.GreenBrush).Color.ToArgb(), chart.NewestSlot(chart.View));
 				Assert.Contains(Color.DarkBlue.ToArgb(), chart.NewestSlot(chart.Volume));
+				// Volume labels less than a million apart read apart.
+				int h = Constants.FontBoldHeight;
+				using (Bitmap bmp = new Bitmap(chart.Volume.Width, chart.Volume.Height))
+				{
+					chart.Volume.DrawToBitmap(bmp, new Rectangle(Point.Empty, bmp.Size));
+					Func<int, List<int>> label = z => Pixels(bmp.Clone(new Rectangle(bmp.Width - 40, bmp.Height - h * (z + 1) - h / 2, 40, h), bmp.PixelFormat)).ToList();
+					Assert.NotEqual(label(1), label(2));
+				}
 				chart.ChartType = ChartTypeEnum.OHLC;
 				Assert.Contains(Color.Blue.ToArgb(), chart.NewestSlot(chart.View));
 
-				chart.AddDataSet("BBB", Bars(60));
+				List<HistoryItem> low = Bars(60);
+				foreach (HistoryItem bar in low)
+					bar.Volume = 30;
+				low[0].Volume = 15;
+				chart.AddDataSet("BBB", low);
 				chart.AddDataSet("CCC", Bars(60));
+				chart.AddDataSet("BBB", Bars(60));
 				chart.RemoveAllBut("BBB");
-				Assert.Equal("BBB", chart.GetItemSymbol(0));
-				Assert.Equal(1, chart.GetDatasetCount());
+				Assert.Equal(2, chart.GetDatasetCount());
+				Assert.Equal("BBB", chart.GetItemSymbol(1));
+				// Volumes below the pane's height still scale: the newest, 15 of 33 with the
+				// headroom, stands about half as high as the 60-pixel pane.
+				Assert.InRange(chart.NewestSlot(chart.Volume).Count(c => c == Color.DarkBlue.ToArgb()), 20, 35);
 				TestEnv.Answer(DialogResult.No, DialogResult.Yes);
 				chart.RemoveDataSet(0);
-				Assert.Equal(1, chart.GetDatasetCount());
+				Assert.Equal(2, chart.GetDatasetCount());
 				chart.RemoveDataSet(0);
-				Assert.Equal(0, chart.GetDatasetCount());
+				Assert.Equal(1, chart.GetDatasetCount());
 				Assert.Equal(2, TestEnv.Dialogs.Count(d => d.Contains("remove BBB")));
 			}
 		}
@@ -460,10 +492,16 @@ namespace Money.Tests
 			Assert.Equal(10, aaa.Shares);
 			Assert.Equal(new[] { buy }, p.AllTransactions);
 			Assert.Empty(buy.LinkedTxns);
+
+			// A short cover is no lot to sell from.
+			TransactionItem cover = Txn(Kind.BuyToCover, "AAA", 20, 10, 1);
+			cover.AvailableShares = 20;
+			p.AddTransaction(cover);
+			Assert.False(aaa.CanSell(Txn(Kind.Sell, "AAA", 11, 12, 1), lots));
 		}
 
 		[Fact]
-		public void EmptyDataSetDrawsWithoutItems()
+		public void EmptyDataSetAndShortVolumePaneDraw()
 		{
 			using (Form form = new Form())
 			{
@@ -472,6 +510,7 @@ namespace Money.Tests
 				form.Controls.Add(chart);
 				form.Show();
 				chart.AddDataSet("NONE", new List<HistoryItem>());
+				chart.Volume.Height = Constants.FontBoldHeight / 2;
 				foreach (Control c in chart.Controls)
 					Inked(c);
 			}

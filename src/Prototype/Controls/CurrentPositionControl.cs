@@ -198,6 +198,7 @@ namespace Money.Prototype.Controls
 				ia.SetColorKey(Color.FromArgb(255, 0, 255), Color.FromArgb(255, 0, 255));
 				Rectangle srcRect = new Rectangle(10, y, src.Width, src.Height);
 				g.DrawImage(src, srcRect, 0, 0, src.Width, src.Height, GraphicsUnit.Pixel, ia);
+				ia.Dispose();
 
 				// increment width of text to write
 				rct.X += src.Width + (Configuration.IsPortraitScreen?10:5);
@@ -223,6 +224,8 @@ namespace Money.Prototype.Controls
 			// draw update string
 			str = String.Format("  {0} ({1})", Utility.FormatSigned(Item.Change, 6), Utility.FormatPercent(Item.PercentChange, 6));
 			g.DrawString(str, Constants.FontNormal, brush, rct, sf);
+			f.Dispose();
+			sf.Dispose();
 
 			if (memGraphics.CanDoubleBuffer())
 			{

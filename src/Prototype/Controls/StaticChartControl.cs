@@ -54,6 +54,10 @@ namespace Money.Prototype.Controls
 				{
 					components.Dispose();
 				}
+				if (Image != null)
+				{
+					Image.Dispose();
+				}
 			}
 			base.Dispose( disposing );
 		}
