@@ -53,9 +53,7 @@ namespace Money.Data
 		// Sorting by symbol
 		private int CompareItemsBySymbol(Position p1, Position p2)
 		{
-			int odiff = String.Compare(p1.Symbol, p2.Symbol);
-
-			return odiff;
+			return String.Compare(p1.Symbol, p2.Symbol);
 		}
 
 		/// <summary>

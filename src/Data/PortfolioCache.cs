@@ -46,18 +46,18 @@ namespace Money.Data
 			}
 		}
 
-		private PortfolioChanged o;
+		private PortfolioChanged _PortfolioChanged;
 		public event PortfolioChanged PortfolioChanged
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			add { o += value; }
+			add { _PortfolioChanged += value; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove { o -= value; }
+			remove { _PortfolioChanged -= value; }
 		}
 		public virtual void OnPortfolioChanged(Portfolio portfolio)
 		{
-			if (o != null)
-				o(portfolio);
+			if (_PortfolioChanged != null)
+				_PortfolioChanged(portfolio);
 		}
 		public void SetDirty()
 		{

@@ -15,15 +15,15 @@ namespace Money.Data
 		#region Public Methods
 
 		#region Constructors
-		public Position(Portfolio p)
+		public Position(Portfolio portfolio)
 		{
-			_portfolio = p;
+			_portfolio = portfolio;
 		}
 
-		public Position(string symbol, Portfolio p)
+		public Position(string symbol, Portfolio portfolio)
 		{
 			StockItem = new StockItem(symbol);
-			_portfolio = p;
+			_portfolio = portfolio;
 		}
 		#endregion
 
@@ -119,9 +119,9 @@ namespace Money.Data
 		{
 			foreach(TransactionItem t in Transactions)
 			{
-				foreach( long i in t.LinkedTxns)
+				foreach( long linkedID in t.LinkedTxns)
 				{
-					if (i == ID)
+					if (linkedID == ID)
 					{
 						outList.Add(t.TxnID);
 						InternalGetRelatedTransactions(t.TxnID, outList);

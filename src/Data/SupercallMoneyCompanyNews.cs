@@ -26,10 +26,10 @@ namespace Money.Data
 		public SupercallMoneyCompanyNews(string symbol )
 		{
 			Symbol = symbol;
-			string[] intervals = symbol.Split( ',' );
+			string[] symbols = symbol.Split( ',' );
 			// One category is expected in the reply per comma separated symbol; "IBM,MSFT" gives
 			// 2.
-			Categories = intervals.GetUpperBound( 0 ) + 1;
+			Categories = symbols.Length;
 		}
 
 		public string GetDesc()

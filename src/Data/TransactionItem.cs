@@ -30,10 +30,7 @@ namespace Money.Data
 
 		#region Public Member Variables
 		public long TxnID = 0;
-		/// <summary>
-		/// The default value 0 is Buy.
-		/// </summary>
-		public TransactionType Type = 0;
+		public TransactionType Type = TransactionType.Buy;
 		public DateTime Date = DateTime.MinValue;
 		public string Symbol = string.Empty;
 		public double TxnShares = 0;
@@ -80,8 +77,7 @@ namespace Money.Data
 		{
 			get
 			{
-				TransactionType type = Type;
-				switch(type)
+				switch(Type)
 				{
 					case TransactionType.Buy:
 						return Strings.Buy;
@@ -121,8 +117,7 @@ namespace Money.Data
 		{
 			get
 			{
-				TransactionType type = Type;
-				switch(type)
+				switch(Type)
 				{
 					case TransactionType.Buy:
 					case TransactionType.SharesIn:
@@ -136,8 +131,7 @@ namespace Money.Data
 		{
 			get
 			{
-				TransactionType type = Type;
-				switch(type)
+				switch(Type)
 				{
 					case TransactionType.Sell:
 					case TransactionType.SharesOut:
@@ -152,8 +146,7 @@ namespace Money.Data
 		{
 			get
 			{
-				TransactionType type = Type;
-				switch(type)
+				switch(Type)
 				{
 					case TransactionType.CashIn:
 					case TransactionType.CashOut:
@@ -193,7 +186,7 @@ namespace Money.Data
 			writer.Write(LinkedTxns.Count);
 			for(int n = 0; n < LinkedTxns.Count; n++)
 			{
-				writer.Write((long)LinkedTxns[n]);
+				writer.Write(LinkedTxns[n]);
 			}
 			return true;
 		}
@@ -203,8 +196,7 @@ namespace Money.Data
             TxnID = reader.ReadInt64();
 			// Any stored integer is accepted, including values that match no TransactionType.
 			Type = (TransactionType)reader.ReadInt32();
-			long dateLong = reader.ReadInt64();
-            Date = new DateTime(dateLong);
+            Date = new DateTime(reader.ReadInt64());
 
 			Symbol = reader.ReadString();
 			TxnShares = reader.ReadDouble();
@@ -216,8 +208,7 @@ namespace Money.Data
 			int nCount = reader.ReadInt32();
 			for(int n = 0; n < nCount; n++)
 			{
-				long x = reader.ReadInt64();
-				LinkedTxns.Add(x);
+				LinkedTxns.Add(reader.ReadInt64());
 			}
 			return true;
 		}
