@@ -116,10 +116,6 @@ namespace Money.Forms
         /// </summary>
         private const int CMDBAR_PAGEONE = 1;
         private const int CMDBAR_UPDATE = 2;
-        /// <summary>
-        /// Besides being an ID, this value (10) is passed to ScaleX as padding for the popup menu
-        /// width in ShowMenu. Changing it also changes that width.
-        /// </summary>
         private const int CMDBAR_SAVE = 10;
 
         private const int CMDBAR_SETTINGS = 3;
@@ -768,14 +764,14 @@ namespace Money.Forms
             this.Controls.Add(StoryViewer);
 
             StoryListHandler = new PEXShared.Handler_Support.StoryListHandler(StoryList);
-            StoryList.SupportRenderedListHandler = (ISupportRenderedList) StoryListHandler;
+            StoryList.SupportRenderedListHandler = StoryListHandler;
             StoryList.Dock = System.Windows.Forms.DockStyle.Fill;
             StoryList.ListItemSelected += StoryList_ListItemSelected;
             this.Controls.Add(StoryList);
 
             EntryList.ListItemSelected += new ListItemSelected(this.EntryList_ListItemSelected);
             EntryList.Dock = System.Windows.Forms.DockStyle.Fill;
-            EntryList.SupportRenderedListHandler = (ISupportRenderedList) EntryListHandler;
+            EntryList.SupportRenderedListHandler = EntryListHandler;
             this.Controls.Add(EntryList);
 
             // The tap-and-hold popup menu exists only on Pocket PC, so rlMenu stays null
@@ -796,7 +792,7 @@ namespace Money.Forms
 
             StockList.Dock = System.Windows.Forms.DockStyle.Fill;
             StockListHandler = new Money.Handler_Support.StockListHandler(StockList);
-            StockList.SupportRenderedListHandler = (ISupportRenderedList) StockListHandler;
+            StockList.SupportRenderedListHandler = StockListHandler;
             StockList.ListItemSelected += new ListItemSelected(this.StockList_ListItemSelected);
             StockList.CustomFormClickedNC += new CustomFormClickedNC(StockList_CustomFormClickedNC);
             this.Controls.Add(StockList);
@@ -1160,7 +1156,6 @@ namespace Money.Forms
             else
             {
                 this.ActiveControl.HandleKey( e );
-                return;
             }
         }
 
@@ -1419,7 +1414,7 @@ namespace Money.Forms
                 SetMainMenu( mainMenuStory );
                 ManageStoryViewerMenu();
 
-                this.StoryViewer.SupportStoryViewer = (ISupportStoryViewer) StoryHandler;
+                this.StoryViewer.SupportStoryViewer = StoryHandler;
                 this.ActiveControl = this.StoryViewer;
                 this.StoryViewer.Visible = true;
             }
@@ -1607,7 +1602,7 @@ namespace Money.Forms
             {
                 Graphics g = control.CreateGraphics();
                 SizeF szWidth = g.MeasureString( Strings.DeleteSymbol, Constants.FontNormal );
-                iWidth = (int) szWidth.Width + Configuration.ScaleX( CMDBAR_SAVE );
+                iWidth = (int) szWidth.Width + Configuration.ScaleX( 10 );
 
                 // Order matters: index 0 is edit and index 1 is delete in rlMenu_ListItemSelected.
                 pmh.AddItem( Strings.EditSymbol );
@@ -1728,9 +1723,8 @@ namespace Money.Forms
         {
             if ( item != null && item.NewsImage != null )
             {
-                Image bkImage = item.NewsImage;
                 ImageViewerForm ivf = new ImageViewerForm(this);
-                ivf.Image = bkImage;
+                ivf.Image = item.NewsImage;
                 ivf.ShowDialog();
                 ivf.Dispose();
                 this.Activate();
@@ -1964,7 +1958,7 @@ namespace Money.Forms
 
             if ( proxyServer.ProcessResponse() )
             {
-                this.StoryViewer.SupportStoryViewer = (ISupportStoryViewer) StoryHandler;
+                this.StoryViewer.SupportStoryViewer = StoryHandler;
             }
             this.SetViewType( this.ViewType );
         }
@@ -2386,8 +2380,7 @@ namespace Money.Forms
             IProvideCommonService commonSrv = Utility.CommonService;
             if (commonSrv != null)
             {
-                object item = null;
-                commonSrv.ShareContent(this, ShareContext.Application, item);
+                commonSrv.ShareContent(this, ShareContext.Application, null);
             }
         }
 
