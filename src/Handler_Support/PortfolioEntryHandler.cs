@@ -16,8 +16,8 @@ namespace Money.Handler_Support {
     internal class PortfolioEntryHandler : BaseListHandler {
         protected Portfolio _Portfolio;
         public ViewType View = ViewType.Performance;
-        protected List<string> reqCompanNews = new List<string>();
-        protected List<string> rcvdCompanNews = new List<string>();
+        protected List<string> reqCompanyNews = new List<string>();
+        protected List<string> rcvdCompanyNews = new List<string>();
         /// <summary>
         /// Images and brushes are static and created by the first constructor call, so every
         /// instance shares them and none disposes them.
@@ -58,10 +58,10 @@ namespace Money.Handler_Support {
                 _Index = 0;
                 // The name check means switching back to a portfolio already requested queues no
                 // second news task, even if the first has not finished.
-                if( reqCompanNews.Contains(_Portfolio.Name) == false ) {
+                if( reqCompanyNews.Contains(_Portfolio.Name) == false ) {
                     Portfolio portfolio = _Portfolio;
                     TaskManager.AddTask(new TaskManager.TaskCallback(delegate { RequestCompanyNews(portfolio); }), 0.0, "RequestCompanyNews");
-                    reqCompanNews.Add(_Portfolio.Name);
+                    reqCompanyNews.Add(_Portfolio.Name);
                 }
             }
         }
@@ -70,7 +70,7 @@ namespace Money.Handler_Support {
             get {
                 // True only once RequestCompanyNews has run to the end for the active portfolio's
                 // name; a failing request leaves it false.
-                if( _Portfolio != null && rcvdCompanNews.Contains(_Portfolio.Name) == true ) {
+                if( _Portfolio != null && rcvdCompanyNews.Contains(_Portfolio.Name) ) {
                     return true;
                 }
                 return false;
@@ -92,7 +92,7 @@ namespace Money.Handler_Support {
             server.ProcessResponse();
             // Marked received only after the response is processed, so NewsReceived never reports
             // true for a request still under way.
-            rcvdCompanNews.Add(portfolio.Name);
+            rcvdCompanyNews.Add(portfolio.Name);
         }
 
         public override object GetSelectedItem() {
@@ -129,7 +129,7 @@ namespace Money.Handler_Support {
         protected override void OnDrawItem(Graphics g, Rectangle rc, int ndx, int OrigNdx) {
             // No null check on _Portfolio here; the list only asks to draw rows that GetNumItems
             // reported, which is zero without a portfolio.
-            Position item = (Position) _Portfolio.AllPositions[ndx];
+            Position item = _Portfolio.AllPositions[ndx];
 
             // A 2 pixel margin on left and right keeps text off the control edges.
             rc.Inflate(-2, 0);
@@ -167,7 +167,7 @@ namespace Money.Handler_Support {
                 text = Utility.FormatCurrency(item.Last, 8);
                 sz = g.MeasureString(text, Constants.FontNormal);
                 rcText.Width = (int) sz.Width;
-                SolidBrush phaseBrush = GetPhaseBrush((StockChange) item.PhaseDir);
+                SolidBrush phaseBrush = GetPhaseBrush(item.PhaseDir);
                 if( phaseBrush != null ) {
                     g.FillRectangle(phaseBrush, rcText);
                 }

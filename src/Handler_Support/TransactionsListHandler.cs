@@ -21,12 +21,12 @@ namespace Money.Handler_Support
 		/// </summary>
 		public override int GetItemSize(int ndx)
 		{
-			int SummaryItemHeight = _ItemSize;
+			int size = _ItemSize;
 
 			if (!Summary)
-				SummaryItemHeight = 40;
+				size = 40;
 
-			return SummaryItemHeight;
+			return size;
 		}
 
 		protected override void OnDrawItem(Graphics g, Rectangle rc, int ndx, int OrigNdx)

@@ -195,9 +195,9 @@ namespace Money.Prototype.Controls
 
 				System.Drawing.Imaging.ImageAttributes ia = new System.Drawing.Imaging.ImageAttributes();
 				// Magenta pixels in the arrow images are made transparent.
-				ia.SetColorKey(Color.FromArgb(255, 0, 255), Color.FromArgb(255, 0, 255));
-				Rectangle srcRect = new Rectangle(10, y, src.Width, src.Height);
-				g.DrawImage(src, srcRect, 0, 0, src.Width, src.Height, GraphicsUnit.Pixel, ia);
+				ia.SetColorKey(Color.Magenta, Color.Magenta);
+				Rectangle destRect = new Rectangle(10, y, src.Width, src.Height);
+				g.DrawImage(src, destRect, 0, 0, src.Width, src.Height, GraphicsUnit.Pixel, ia);
 				ia.Dispose();
 
 				// increment width of text to write

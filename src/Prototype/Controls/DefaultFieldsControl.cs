@@ -73,14 +73,14 @@ namespace Money.Prototype.Controls
 		/// A fault in any handler is logged and swallowed, so the remaining handlers in the chain
 		/// are skipped but the caller never sees the exception.
 		/// </summary>
-		protected virtual void OnCustomFormChangeFocus(CustomFormChangeFocusArgs a)
+		protected virtual void OnCustomFormChangeFocus(CustomFormChangeFocusArgs e)
 		{
 			try
 			{
 				// Invokes the delegates.
 				if(changeFocusHandlers != null)
 				{
-					changeFocusHandlers(this,a);
+					changeFocusHandlers(this,e);
 				}
 			}
 			catch(Exception ex)

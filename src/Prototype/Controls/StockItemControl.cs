@@ -381,7 +381,7 @@ namespace Money.Prototype.Controls
 			int selItem = -1 ;
 			for (int i = 0 ; i < MoneySettings.Instance.Items.Count ; i++ )
 			{
-				StockItem item = (StockItem) MoneySettings.Instance.Items[i] ;
+				StockItem item = MoneySettings.Instance.Items[i] ;
 				// When Item is not in the settings list, selItem stays -1 and no entry is
 				// selected.
 				if (item.Equals(_Item))
