@@ -196,9 +196,9 @@ namespace Money.UserControls
 
 			// Symbols is filled by Validate, so Save must run after a successful Validate;
 			// otherwise it adds stale or no items.
-			foreach (string sym2 in Symbols)
+			foreach (string sym in Symbols)
 			{
-				MoneySettings.Instance.Items.Add(new StockItem(sym2));
+				MoneySettings.Instance.Items.Add(new StockItem(sym));
 			}
 
 			rfSymbol.StrFieldValue = string.Empty;
@@ -231,11 +231,9 @@ namespace Money.UserControls
 			{
 				if (sym != string.Empty)
 				{
-					string s = sym;
-
 					// Symbols are stored upper-case, so duplicate checks depend on StockItemExists
 					// matching upper-case text.
-					Symbols.Add(s.ToUpper());
+					Symbols.Add(sym.ToUpper());
 				}
 			}
 
@@ -250,20 +248,20 @@ namespace Money.UserControls
 			if (bCheckExisting)
 			{
 				StringBuilder msg = new StringBuilder(" (");
-				bool e = false;
+				bool bFound = false;
 
 				for (int i = 0; i < Symbols.Count; i++)
 				{
 					if (MoneySettings.Instance.StockItemExists(Symbols[i]))
 					{
-						if (e) {msg.Append(", ");}
+						if (bFound) {msg.Append(", ");}
 						msg.Append(Symbols[i]);
 
-						e = true;
+						bFound = true;
 					}
 				}
 
-				if (e)
+				if (bFound)
 				{
 					string str = Money.Data.Strings.SymbolAlreadySelected;
 

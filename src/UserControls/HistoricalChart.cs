@@ -238,8 +238,7 @@ namespace Money.UserControls
 				List<HistoryItem> results = DataSets[dataset].Results;
 				// Index 0 is the last item in Results, so items are served newest first if Results
 				// is stored oldest first.
-				int ndx = results.Count - (i+1);
-				return results[ndx];
+				return results[results.Count - (i+1)];
 			}
 			return null;
 		}

@@ -222,7 +222,7 @@ namespace Money.UserControls
             // Each move event scrolls one grid step, however far the pointer moved.
             if (prevPoint != Point.Empty)
             {
-                var pt = new Point(e.X, e.Y);
+                Point pt = new Point(e.X, e.Y);
                 if (pt.X > prevPoint.X)
                 {
                     MoveRight(false);
@@ -297,7 +297,7 @@ namespace Money.UserControls
 			if( pPHI == null )
 				return;
 
-			string stoString = string.Empty;
+			string strSymbol = string.Empty;
 			Rectangle rectS = this.ClientRectangle;
 			// Labels run left to right along the top, inset 4 px, with a 4 px gap between them.
 			rectS.Inflate( -4, -4 );
@@ -306,13 +306,13 @@ namespace Money.UserControls
 			int count = pPHI.GetDatasetCount();
 			for( int i = 0; i < count; i++ )
 			{
-				stoString = pPHI.GetItemSymbol( i );
+				strSymbol = pPHI.GetItemSymbol( i );
 				SolidBrush bldBrush = new SolidBrush( DataSetColor[ i ] );
-				rectS.Width = (int)g.MeasureString( stoString, Constants.FontBold ).Width;
+				rectS.Width = (int)g.MeasureString( strSymbol, Constants.FontBold ).Width;
 				// DataSetRect[i] is the hit area of dataset i for the mouse handlers, rebuilt on
 				// every paint.
 				DataSetRect.Add( rectS );
-				g.DrawString( stoString, Constants.FontBold, bldBrush, rectS );
+				g.DrawString( strSymbol, Constants.FontBold, bldBrush, rectS );
 				bldBrush.Dispose();
 				rectS.X += rectS.Width + 4;
 			}
@@ -526,7 +526,7 @@ namespace Money.UserControls
 				pens[ i ].Dispose();
 		}
 
-		#region IProvideScrollInfo Members
+		#region ISupportTabbing Members
 
 		public bool MoveDown()
 		{
@@ -595,7 +595,7 @@ namespace Money.UserControls
 
 		#endregion
 
-		#region IProvideDataView Members
+		#region IProvideScrollInfo and IProvideDataView Members
 
 		public int GetScrollPos()
 		{
@@ -635,11 +635,11 @@ namespace Money.UserControls
 			switch( dir )
 			{
 				case 0:
-					canIt = ( xOffset == 0 ) ? false : true;	// left
+					canIt = ( xOffset != 0 );	// left
 					break;
 				case 1:
 					canIt = ( Math.Abs( xOffset ) + this.ClientRectangle.Width + 
-						GetGridSpacing() < MaxWidth ) ? true : false;
+						GetGridSpacing() < MaxWidth );
 					break;
 			}
 			return canIt;

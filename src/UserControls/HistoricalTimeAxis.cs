@@ -59,7 +59,7 @@ namespace Money.UserControls {
             int nStartPos;
             int nCount;
             int nDataSpacing;
-            string sdata;
+            string sLastLabel;
 
             // Paints into an off screen buffer when one is available and copies it out at the end;
             // otherwise it draws straight to the screen.
@@ -77,8 +77,8 @@ namespace Money.UserControls {
                 nStartPos = pPSI.GetScrollPos();
                 nCount = pPHI.GetItemCount(0);
                 nDataSpacing = pPDV.GetItemSpacing();
-                sdata = string.Empty;
-                string[] sRtrn = new string[12] { "Jan", "Feb", "Mar", "Apr", "May", "Jun", "Jul", "Aug", "Sep", "Oct", "Nov", "Dec" };
+                sLastLabel = string.Empty;
+                string[] sMonths = new string[12] { "Jan", "Feb", "Mar", "Apr", "May", "Jun", "Jul", "Aug", "Sep", "Oct", "Nov", "Dec" };
                 int iArrowWidth = (leftArrow != null ? leftArrow.Width : 0);
                 Rectangle rcStr = this.ClientRectangle;
                 StringFormat attr = new StringFormat();
@@ -93,13 +93,13 @@ namespace Money.UserControls {
                         break;
                     }
                     if( nStartPos + nDataSpacing > 0 ) {
-                        HistoryItem hitem = (HistoryItem) pPHI.GetItem(0, i);
+                        HistoryItem hitem = pPHI.GetItem(0, i);
                         // Label is month plus two digit year, e.g. a date in March 2024 gives
                         // "Mar24".
-                        string sText = string.Format("{0}{1}", sRtrn[hitem.Date.Month - 1], hitem.Date.Year.ToString().Substring(2, 2));
+                        string sText = string.Format("{0}{1}", sMonths[hitem.Date.Month - 1], hitem.Date.Year.ToString().Substring(2, 2));
                         // Labels only items dated on day 1 to 4, and only once per month, so each
                         // month gets at most one label near its start.
-                        if( hitem.Date.Day >= 1 && hitem.Date.Day < 5 && sdata != sText ) {
+                        if( hitem.Date.Day >= 1 && hitem.Date.Day < 5 && sLastLabel != sText ) {
                             rcStr.X = nStartPos;
                             // A label at or left of the arrow's width is moved right by that width
                             // so it does not overlap the left arrow.
@@ -107,7 +107,7 @@ namespace Money.UserControls {
                                 rcStr.X += iArrowWidth;
                             }
                             g.DrawString(sText, Constants.FontNormal, Constants.BlackBrush, rcStr, attr);
-                            sdata = sText;
+                            sLastLabel = sText;
                         }
                     }
                     nStartPos += nDataSpacing;

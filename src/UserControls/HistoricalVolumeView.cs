@@ -151,7 +151,7 @@ namespace Money.UserControls
 				int itemspacing = pPDV.GetItemSpacing();
 				Pen p = new Pen(Color.DarkBlue);
 				int max = pPHI.MaxVolume(0);
-				double maxvol;
+				double volPerPixel;
 
 				// Adding 10% headroom keeps the tallest bar below the top edge: a max of 5,000,000
 				// becomes 5,500,000.
@@ -159,7 +159,7 @@ namespace Money.UserControls
 
 				// Volume per pixel, kept as a fraction so that a max below the height still
 				// scales its bars; a max of 0 counts as 1, so volumes of 0 lie on the bottom.
-				maxvol = (double)Math.Max(max, 1)/this.ClientRectangle.Height;
+				volPerPixel = (double)Math.Max(max, 1)/this.ClientRectangle.Height;
 
 				DrawGrid(g,max);
 
@@ -176,7 +176,7 @@ namespace Money.UserControls
 					if ((x + itemspacing) > 0)
 					{
 						HistoryItem hi = pPHI.GetItem(0, i);
-						int y = this.ClientRectangle.Bottom - (int)(hi.Volume / maxvol);
+						int y = this.ClientRectangle.Bottom - (int)(hi.Volume / volPerPixel);
 
 						g.DrawLine(p, x, y, x, this.ClientRectangle.Bottom);
 					}
@@ -194,7 +194,6 @@ namespace Money.UserControls
 		protected void DrawGrid(Graphics g, int maxvol)
 		{
 			int xincrement = pPDV.GetGridSpacing();
-			int itemspacing = pPDV.GetItemSpacing();
 			int x = pPSI.GetScrollPos();
 			StringFormat sf = new StringFormat();
 			CultureInfo US = new CultureInfo("en-us");
@@ -234,11 +233,9 @@ namespace Money.UserControls
 			}
 			sf.Dispose();
 
-			int Count = pPHI.GetItemCount(0);
-
 			// Vertical lines start from the scroll position and stop before the 40-pixel label
 			// column.
-			while (!(x > (this.ClientRectangle.Right - 40)))
+			while (x <= (this.ClientRectangle.Right - 40))
 			{
 				if (x > 0)
 				{

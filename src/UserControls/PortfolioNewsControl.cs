@@ -110,7 +110,7 @@ namespace Money.UserControls
 			AutoScroll = true;
 		}
 
-#region ISupportTabbing
+#region Story list
 
 		public string Symbols
 		{
@@ -183,7 +183,7 @@ namespace Money.UserControls
 				for (int j = 0; j < stories.Count; j++)
 				{
 
-					NewsItem ni = (NewsItem) stories[j];
+					NewsItem ni = stories[j];
 
 					si = new StoryItem();
 					si.ID = ni.Number;
@@ -199,7 +199,7 @@ namespace Money.UserControls
 					{
 						if (Items.Count != 0)
 						{
-							StoryItem item = (StoryItem) Items[Items.Count-1];
+							StoryItem item = Items[Items.Count-1];
 							item.DrawLine = true;
 							totalHeight += StoryItem.stryHeight;
 						}
@@ -240,14 +240,14 @@ namespace Money.UserControls
 		/// </summary>
 		protected int CalcItemScrollPosition(int ndx)
 		{
-			int ctr = 0;
+			int yPos = 0;
 
 			for (int i = 0; i < ndx; i++)
 			{
-				ctr += Items[i].Height;
+				yPos += Items[i].Height;
 			}
 
-			return ctr;
+			return yPos;
 		}
 
 		protected bool EnsureSelectedItemVisible()
@@ -264,7 +264,7 @@ namespace Money.UserControls
 			if (SelectedIndex >= 0)
 			{
 				if (SelectedIndex < Items.Count)
-					rcItem = ((StoryItem)Items[SelectedIndex]).rcItem;
+					rcItem = Items[SelectedIndex].rcItem;
 
 				if (SelectedIndex < FirstVisibleIndex || SelectedIndex > LastVisibleIndex)
 				{
@@ -363,7 +363,7 @@ namespace Money.UserControls
 			// values from the most recent paint.
 			for (int i = FirstVisibleIndex; i < Items.Count; i++)
 			{
-				StoryItem item = (StoryItem) Items[i];
+				StoryItem item = Items[i];
 				if (item.rcItem.Contains(thePoint))
 					return i;
 			}		
@@ -402,15 +402,15 @@ namespace Money.UserControls
 			rcItem.Y = AutoScrollPosition.Y;
 			rcItem.Height = 0;
 
-			int itmNdx = Items.Count;
+			int itmCount = Items.Count;
 			StoryItem si;
 			bool bSelected;
 			bool firstItem = false;
-			LastVisibleIndex = itmNdx - 1;
+			LastVisibleIndex = itmCount - 1;
 
-			for (int i = 0; i < itmNdx; i++)
+			for (int i = 0; i < itmCount; i++)
 			{
-				si = (StoryItem) Items[i];
+				si = Items[i];
 
 				rcItem.Height = si.Height;
 
@@ -448,9 +448,6 @@ namespace Money.UserControls
 			{
 				memGraphics.Render(e.Graphics);
 			}
-
-			return;
-
 		}
 		#endregion
 

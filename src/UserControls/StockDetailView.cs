@@ -57,8 +57,7 @@ namespace Money.UserControls
                 else
                 {lbl_LastTime.Text = value.Date;}
                 
-                string strch = string.Format("{0} ({1})",Utility.FormatSigned(value.Change,6),Utility.FormatPercent(value.PercentChange,6));
-                lbl_Change.Text = strch;
+                lbl_Change.Text = string.Format("{0} ({1})",Utility.FormatSigned(value.Change,6),Utility.FormatPercent(value.PercentChange,6));
                 lbl_PrevClose.Text = Utility.FormatCurrency(value.PreviousClose,8);
                 lbl_OpenPrice.Text = Utility.FormatCurrency(value.Open,8);
                 lbl_DayRange.Text = Utility.FormatCurrency(value.DayLow,8) +" - "+Utility.FormatCurrency(value.DayHigh,8);

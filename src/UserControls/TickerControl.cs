@@ -143,9 +143,9 @@ namespace Money.UserControls
 				// A negative X scrolls the strip; items wholly left of the edge are skipped.
 				rcItem.X = -tickerXOffset;
 
-				int num = supportTickerHandler.GetNumItems();
+				int nItems = supportTickerHandler.GetNumItems();
 
-				for ( int i = 0; i < num; i++ )
+				for ( int i = 0; i < nItems; i++ )
 				{
 					// Items must be TickerElement objects; any other type gives a null te and an
 					// exception here.
@@ -160,7 +160,7 @@ namespace Money.UserControls
 						break;
 
 					//  go around the table if we hit the end, to draw the standard looping effect,  for those itty bitty portfolios.
-					if ( i == (num-1) )
+					if ( i == (nItems-1) )
 						i = -1;
 				}
 
