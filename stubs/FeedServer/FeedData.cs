@@ -52,16 +52,16 @@ namespace FeedServer
 
 		private static void LoadStories(string file, List<FeedStory> list)
 		{
-			foreach (string[] f in ReadRecords(file, 7))
+			foreach (string[] fields in ReadRecords(file, 7))
 			{
 				FeedStory story = new FeedStory();
-				story.Keys = SplitList(f[0]).ToArray();
-				story.Number = f[1];
-				story.HasImage = f[2];
-				story.Timestamp = f[3];
-				story.Title = f[4];
-				story.Summary = f[5];
-				story.FullText = f[6];
+				story.Keys = SplitList(fields[0]).ToArray();
+				story.Number = fields[1];
+				story.HasImage = fields[2];
+				story.Timestamp = fields[3];
+				story.Title = fields[4];
+				story.Summary = fields[5];
+				story.FullText = fields[6];
 				list.Add(story);
 			}
 		}

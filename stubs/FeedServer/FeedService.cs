@@ -78,7 +78,7 @@ namespace FeedServer
 		#region Requests
 		private void Answer(HttpListenerContext context)
 		{
-			int status = 200;
+			int status = (int) HttpStatusCode.OK;
 			Reply reply = new Reply();
 			NameValueCollection q = context.Request.QueryString;
 			string page = context.Request.Url.AbsolutePath.Trim('/');
@@ -103,14 +103,14 @@ namespace FeedServer
 						News(q, reply);
 						break;
 					default:
-						status = 404;
+						status = (int) HttpStatusCode.NotFound;
 						reply.Error("unknown page " + page, QuoteDelimiter);
 						break;
 				}
 			}
 			catch (Exception ex)
 			{
-				status = 500;
+				status = (int) HttpStatusCode.InternalServerError;
 				reply = new Reply();
 				reply.Error(ex.Message, QuoteDelimiter);
 			}

@@ -10,7 +10,7 @@ namespace FeedServer
 		public static int Main(string[] args)
 		{
 			int port = 8088;
-			if (args.Length > 0 && (!Int32.TryParse(args[0], out port) || port < 1 || port > 65535))
+			if (args.Length > 0 && (!Int32.TryParse(args[0], out port) || port < 1 || port > System.Net.IPEndPoint.MaxPort))
 			{
 				Console.Error.WriteLine("usage: FeedServer.exe [port]");
 				return 2;
